@@ -1,0 +1,20 @@
+using System.Windows;
+using System.Windows.Threading;
+using System.Windows.Media.Animation;
+
+namespace eTraining.Helpers
+{
+    /// <summary>
+    /// Interaction logic for IxdalinProgressBar.xaml
+    /// </summary>
+    public partial class IxdalinProgressBar
+    {
+        /// <summary>
+        /// A 50-wide bar sits on a 200-wide track in a clipped canvas.
+        /// </summary>
+        public IxdalinProgressBar()
+        {
+            InitializeComponent();
+        }
+    }
+}

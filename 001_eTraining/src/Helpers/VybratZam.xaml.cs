@@ -1,0 +1,21 @@
+using System.Windows;
+using System.Windows.Controls;
+using eTraining.Helpers;
+using eTraining.Controller;
+
+namespace eTraining.Helpers
+{
+    /// <summary>
+    /// Interakční logika pro VybratZam.xaml
+    /// </summary>
+    public partial class VybratZam : Window
+    {
+        /// <summary>
+        /// Surname box and read-only employee grid both come from the XAML.
+        /// </summary>
+        public VybratZam()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using eTraining.Data;
+using eTraining.Validations;
+using Microsoft.Win32;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace eTraining.Views.AdministraceView
+{
+    /// <summary>
+    /// Interaction logic for AdministraceMasekStanic.xaml
+    /// </summary>
+    public partial class AdministraceMasekStanic : UserControl
+    {
+        public AdministraceMasekStanic()
+        {
+            // Fields like lvCheckList and SeznamMasek are null until this loads the XAML.
+            InitializeComponent();
+        }
+    }
+}

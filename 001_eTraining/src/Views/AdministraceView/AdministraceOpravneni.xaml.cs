@@ -1,0 +1,21 @@
+using eTraining.Data;
+using eTraining.Validations;
+using System.Windows;
+using System.Windows.Controls;
+using System.Security.Cryptography;
+using eTraining.Passwords;
+
+namespace eTraining.Views.AdministraceView
+{
+    /// <summary>
+    /// Interaction logic for AdministraceOpravneni.xaml
+    /// </summary>
+    public partial class AdministraceOpravneni : UserControl
+    {
+        public AdministraceOpravneni()
+        {
+            // dgSeznam and ZadaniOsob exist only after this call; code using them must follow.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Windows;
+using Nabidka.Properties;
+
+namespace Nabidka
+{
+    /// <summary>
+    /// Interakční logika pro App.xaml
+    /// </summary>
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,29 @@
+using System.Windows;
+using System.Windows.Controls;
+using Nabidka.ViewModels.Patterns;
+using Nabidka.ViewModels.ZamestnanecViewModel;
+using KompetencniMatice.Models;
+
+namespace Nabidka.Views.ZamestnanecView
+{
+    /// <summary>
+    /// Interakční logika pro DetailZam.xaml
+    /// </summary>
+    public partial class DetailZam : Window
+    {
+        /// <summary>
+        /// Precondition: Application.Current.MainWindow must be set.
+        /// </summary>
+        public DetailZam()
+        {
+            InitializeComponent();
+            Application PP = Application.Current;
+            Window MW = PP.MainWindow;
+
+            // ActualWidth and ActualHeight are zero until the main window has been laid out, so
+            // this window must be created after it is shown.
+            this.Width = MW.ActualWidth * 0.8;
+            this.Height = MW.ActualHeight * 0.85;
+        }
+    }
+}
