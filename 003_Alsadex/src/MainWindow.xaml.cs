@@ -8,7 +8,6 @@ using Alsadex.Models;
 using Alsadex.Properties;
 using Alsadex.ViewModels;
 using KompetencniMatice.ViewModels;
-using Nabidka.Models;
 using Nabidka.ViewModels;
 using System.Linq;
 using System.Windows;

@@ -1,5 +1,4 @@
 using System.Windows;
-using Nabidka.Properties;
 
 namespace Nabidka
 {

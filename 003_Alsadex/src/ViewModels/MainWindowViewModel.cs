@@ -5,6 +5,7 @@ using Alsadex.Helpers;
 using Alsadex.Models;
 using Alsadex.Views;
 using KompetencniMatice.Models;
+using Usek = eTraining.Models.Usek;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;

@@ -1,7 +1,6 @@
 using KompetencniMatice.ViewModels;
 using Support;
 using System;
-using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.Collections.ObjectModel;
 using System.Windows;

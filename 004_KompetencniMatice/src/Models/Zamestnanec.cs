@@ -1,4 +1,3 @@
-using KompetencniMatice.Enums;
 using KompetencniMatice.ViewModels;
 using Support;
 using System;

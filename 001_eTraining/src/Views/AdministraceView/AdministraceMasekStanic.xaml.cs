@@ -1,5 +1,3 @@
-using eTraining.Data;
-using eTraining.Validations;
 using Microsoft.Win32;
 using System.Windows;
 using System.Windows.Controls;

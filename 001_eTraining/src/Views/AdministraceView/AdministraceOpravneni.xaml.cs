@@ -1,9 +1,6 @@
-using eTraining.Data;
-using eTraining.Validations;
 using System.Windows;
 using System.Windows.Controls;
 using System.Security.Cryptography;
-using eTraining.Passwords;
 
 namespace eTraining.Views.AdministraceView
 {

@@ -1,5 +1,3 @@
-using eTraining.Data;
-using eTraining.Validations;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,4 +1,5 @@
 using KompetencniMatice.Commands;
+using eTraining.Helpers;
 using KompetencniMatice.DialogWindows;
 using KompetencniMatice.Helpers;
 using KompetencniMatice.Models;

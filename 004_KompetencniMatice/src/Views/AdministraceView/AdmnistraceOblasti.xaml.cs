@@ -1,4 +1,3 @@
-using KompetencniMatice.Classes;
 using System.Windows;
 using System.Windows.Controls;
 

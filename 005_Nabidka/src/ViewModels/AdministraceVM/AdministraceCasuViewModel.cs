@@ -1,6 +1,5 @@
 using KompetencniMatice.Commands;
 using KompetencniMatice.Models;
-using Nabidka.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,6 +1,5 @@
 using KompetencniMatice.Commands;
 using Nabidka.DialogWindows;
-using Nabidka.Helpers;
 using KompetencniMatice.Models;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,7 @@
 using KompetencniMatice.Models;
 using Nabidka.Commands;
 using Nabidka.DialogWindows;
+using KompetencniMatice.DialogWindows;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

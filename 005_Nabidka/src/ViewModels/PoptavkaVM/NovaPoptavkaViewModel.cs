@@ -329,7 +329,7 @@ namespace Nabidka.ViewModels.PoptavkaVM
             // Vynulování seznamu kontaktů pro vybrání
             SeznamKontaktuProVybrani = null;
             // Vytvoření okna pro výběr zadávajícího
-            DialogWindows.VybratKontakt dialogVybratKontakt = new DialogWindows.VybratKontakt();
+            KompetencniMatice.DialogWindows.VybratKontakt dialogVybratKontakt = new KompetencniMatice.DialogWindows.VybratKontakt();
             // Propojení kontextů oken
             dialogVybratKontakt.DataContext = this;
             dialogVybratKontakt.Owner = Application.Current.MainWindow;

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Nabidka.ViewModels.Patterns;
-using Nabidka.ViewModels.ZamestnanecViewModel;
+using Nabidka.ViewModels.ZamestnanecVM;
 using KompetencniMatice.Models;
 
 namespace Nabidka.Views.ZamestnanecView

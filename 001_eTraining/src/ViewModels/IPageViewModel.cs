@@ -1,0 +1,10 @@
+namespace eTraining.ViewModels
+{
+    /// <summary>
+    /// A page that the module's MainWindowViewModel shows in its ContentControl.
+    /// </summary>
+    public interface IPageViewModel
+    {
+        string Name { get; }
+    }
+}

@@ -1,0 +1,84 @@
+using eTraining.Models;
+using eTraining.ViewModels.ZamVM;
+
+namespace eTraining.ViewModels
+{
+    /// <summary>
+    /// Host of the module: shows one page at a time, the employees page first.
+    /// </summary>
+    public class MainWindowViewModel : ViewModelBase
+    {
+        #region fields
+        private IPageViewModel _currentPageViewModel;
+        private ManazerZamViewModel _manazerZam = new ManazerZamViewModel();
+        private bool _zatmavit;
+        #endregion
+
+        #region properties
+        public IPageViewModel CurrentPageViewModel
+        {
+            get
+            {
+                return _currentPageViewModel;
+            }
+
+            set
+            {
+                if(_currentPageViewModel != value)
+                {
+                    _currentPageViewModel = value;
+                    OnPropertyChanged(nameof(CurrentPageViewModel));
+                }
+            }
+        }
+
+        public bool Zatmavit
+        {
+            get
+            {
+                return _zatmavit;
+            }
+
+            set
+            {
+                if(_zatmavit != value)
+                {
+                    _zatmavit = value;
+                    OnPropertyChanged(nameof(Zatmavit));
+                }
+            }
+        }
+        #endregion
+
+        #region constructor
+        public MainWindowViewModel()
+        {
+            // The pages' events are static, so the host subscribes once here.
+            ZadaniZamViewModel.Zpet += ZpetNaUvod;
+            ZadaniZamViewModel.ZpetSeZam += ZpetSeZam;
+        }
+        #endregion
+
+        #region methods
+        /// <summary>
+        /// (Re)loads the employees page for Settings.Default.idUseku and shows it.
+        /// </summary>
+        public void NactiData()
+        {
+            _manazerZam.NactiData();
+            CurrentPageViewModel = _manazerZam;
+        }
+
+        private void ZpetNaUvod()
+        {
+            CurrentPageViewModel = _manazerZam;
+        }
+
+        private void ZpetSeZam(Zamestnanec zam)
+        {
+            _manazerZam.SeznamZam.Add(zam);
+            CurrentPageViewModel = _manazerZam;
+        }
+        #endregion
+    }
+}
