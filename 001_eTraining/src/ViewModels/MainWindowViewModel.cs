@@ -1,4 +1,5 @@
 using eTraining.Models;
+using eTraining.ViewModels.AdministraceVM;
 using eTraining.ViewModels.ZamVM;
 
 namespace eTraining.ViewModels
@@ -56,6 +57,8 @@ namespace eTraining.ViewModels
             // The pages' events are static, so the host subscribes once here.
             ZadaniZamViewModel.Zpet += ZpetNaUvod;
             ZadaniZamViewModel.ZpetSeZam += ZpetSeZam;
+            ManazerZamViewModel.ZobrazitAdministraci += ZobrazitAdministraci;
+            AdministraceViewModel.Zpet += ZpetNaUvod;
         }
         #endregion
 
@@ -66,6 +69,7 @@ namespace eTraining.ViewModels
         public void NactiData()
         {
             _manazerZam.NactiData();
+            _manazerZam.NactiOpravneni();
             CurrentPageViewModel = _manazerZam;
         }
 
@@ -78,6 +82,11 @@ namespace eTraining.ViewModels
         {
             _manazerZam.SeznamZam.Add(zam);
             CurrentPageViewModel = _manazerZam;
+        }
+
+        private void ZobrazitAdministraci()
+        {
+            CurrentPageViewModel = new AdministraceViewModel();
         }
         #endregion
     }

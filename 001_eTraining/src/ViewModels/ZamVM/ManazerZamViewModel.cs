@@ -1,3 +1,4 @@
+using eTraining.Commands;
 using eTraining.Models;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
@@ -90,6 +91,52 @@ namespace eTraining.ViewModels.ZamVM
                 IsBusy = true;
                 SeznamZam = Zamestnanec.SelectZam();
                 IsBusy = false;
+            });
+        }
+        #endregion
+
+        #region administrace
+        /// <summary>
+        /// The host shows the administration page on this event.
+        /// </summary>
+        public static event EventHandlerZpet ZobrazitAdministraci = delegate { };
+
+        private bool _jeAdministrator;
+        private RelayCommand _administraceCommand;
+
+        public bool JeAdministrator
+        {
+            get
+            {
+                return _jeAdministrator;
+            }
+
+            set
+            {
+                if(_jeAdministrator != value)
+                {
+                    _jeAdministrator = value;
+                    OnPropertyChanged(nameof(JeAdministrator));
+                }
+            }
+        }
+
+        public RelayCommand AdministraceCommand
+        {
+            get
+            {
+                return _administraceCommand ?? (_administraceCommand = new RelayCommand(param => { if (JeAdministrator) ZobrazitAdministraci(); }));
+            }
+        }
+
+        /// <summary>
+        /// Only the department's administrator (role 1) may open the administration.
+        /// </summary>
+        public void NactiOpravneni()
+        {
+            Task.Run(() =>
+            {
+                JeAdministrator = Opravneni.SelectOpravneniPodleUseku().role == 1;
             });
         }
         #endregion
