@@ -5,6 +5,7 @@ namespace KompetencniMatice.Models
     /// </summary>
     public enum ERole
     {
+        Administrator = 1,
         Uzivatel = 2
     }
 }

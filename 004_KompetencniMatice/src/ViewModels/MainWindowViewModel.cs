@@ -44,6 +44,7 @@ namespace KompetencniMatice.ViewModels
             DetailZamViewModel.Zpet += ZpetNaUvod;
             AdministraceControlViewModel.Zpet += ZpetNaUvod;
             AdministraceControlViewModel.Zatmavit += ZmenaZatmaveni;
+            ManazerZamViewModel.ZobrazitAdministraci += () => CurrentPageViewModel = new AdministraceControlViewModel();
         }
 
         /// <summary>

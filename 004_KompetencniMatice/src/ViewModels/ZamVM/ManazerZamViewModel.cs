@@ -70,8 +70,27 @@ namespace KompetencniMatice.ViewModels.ZamVM
                 IsBusy = true;
                 SeznamOblasti = OblastVyroby.SelectOblastiVyrobyUseku();
                 SeznamZam = Zamestnanec.SelectZam(Settings.Default.idUseku);
+                JeAdministrator = Opravneni.SelectOpravneniPodleUseku().role == (int)ERole.Administrator;
                 IsBusy = false;
             });
         }
+
+        #region administrace
+        // The host subscribes and shows the administration page.
+        public static event System.Action ZobrazitAdministraci = delegate { };
+        public Commands.RelayCommand ZobrazitAdministraciCommand { get; } = new Commands.RelayCommand(param => ZobrazitAdministraci());
+
+        private bool _jeAdministrator;
+        public bool JeAdministrator
+        {
+            get { return _jeAdministrator; }
+            set
+            {
+                if (_jeAdministrator == value) return;
+                _jeAdministrator = value;
+                OnPropertyChanged("JeAdministrator");
+            }
+        }
+        #endregion
     }
 }
