@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
@@ -670,15 +671,22 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
         {
             string sqlStr = "SELECT * FROM Opravneni WHERE nt IS NOT NULL AND idUseku = " + Settings.Default.idUseku.ToString();
 
-            if (!string.IsNullOrWhiteSpace(FiltrJmeno))
-                sqlStr += " AND CONCAT(prijmeni,' ', jmeno) LIKE CONCAT('%', replace('" + FiltrJmeno.Replace("'", "''") + "', ' ', '%'), '%')";
-
             sqlStr += " ORDER BY prijmeni";
 
             Task.Run(() =>
             {
                 IsBusy = true;
-                SeznamUzivatelu = Opravneni.SelectFiltrovaniUzivatele(sqlStr);
+                ObservableCollection<Opravneni> seznam = Opravneni.SelectFiltrovaniUzivatele(sqlStr);
+
+                // The typed name filters the returned rows, not the SQL text: its words in this order
+                // anywhere in "prijmeni jmeno", ignoring case.
+                if (!string.IsNullOrWhiteSpace(FiltrJmeno))
+                {
+                    Regex vzor = new Regex(string.Join(".*", FiltrJmeno.Split(' ').Select(Regex.Escape)), RegexOptions.IgnoreCase);
+                    seznam = new ObservableCollection<Opravneni>(seznam.Where(d => vzor.IsMatch(d.prijmeni + " " + d.jmeno)));
+                }
+
+                SeznamUzivatelu = seznam;
                 IsBusy = false;
             });
         }
