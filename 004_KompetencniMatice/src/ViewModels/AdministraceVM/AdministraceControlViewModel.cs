@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
@@ -671,22 +670,15 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
         {
             string sqlStr = "SELECT * FROM Opravneni WHERE nt IS NOT NULL AND idUseku = " + Settings.Default.idUseku.ToString();
 
+            if (!string.IsNullOrWhiteSpace(FiltrJmeno))
+                sqlStr += " AND CONCAT(prijmeni,' ', jmeno) LIKE CONCAT('%', replace('" + FiltrJmeno.Replace("'", "''") + "', ' ', '%'), '%')";
+
             sqlStr += " ORDER BY prijmeni";
 
             Task.Run(() =>
             {
                 IsBusy = true;
-                ObservableCollection<Opravneni> seznam = Opravneni.SelectFiltrovaniUzivatele(sqlStr);
-
-                // The typed name filters the returned rows, not the SQL text: its words in this order
-                // anywhere in "prijmeni jmeno", ignoring case.
-                if (!string.IsNullOrWhiteSpace(FiltrJmeno))
-                {
-                    Regex vzor = new Regex(string.Join(".*", FiltrJmeno.Split(' ').Select(Regex.Escape)), RegexOptions.IgnoreCase);
-                    seznam = new ObservableCollection<Opravneni>(seznam.Where(d => vzor.IsMatch(d.prijmeni + " " + d.jmeno)));
-                }
-
-                SeznamUzivatelu = seznam;
+                SeznamUzivatelu = Opravneni.SelectFiltrovaniUzivatele(sqlStr);
                 IsBusy = false;
             });
         }
