@@ -56,6 +56,7 @@ namespace eTraining.ViewModels
             // The pages' events are static, so the host subscribes once here.
             ZadaniZamViewModel.Zpet += ZpetNaUvod;
             ZadaniZamViewModel.ZpetSeZam += ZpetSeZam;
+            ManazerZamViewModel.OtevritStranku += stranka => CurrentPageViewModel = stranka;
         }
         #endregion
 
