@@ -60,5 +60,28 @@ namespace Alsadex.Tests
 
             Assert.Equal(ocekavaneId, System.Linq.Enumerable.Select(vysledek, z => z.id));
         }
+
+        [Fact]
+        public void NoveHodnoceniNezacneDokudJeJineOtevrene()
+        {
+            KartaZamViewModel karta = new KartaZamViewModel(new Zamestnanec { id = 7 });
+            Hodnoceni otevrene = new Hodnoceni { id = 3, idZam = 7 };
+            karta.AktualniHodnoceni = otevrene;
+
+            karta.NoveHodnoceniCommand.Execute(null);
+
+            Assert.Same(otevrene, karta.AktualniHodnoceni);
+            Assert.Equal("Nejdříve uzavřete aktuální hodnocení", karta.ChybaPopis);
+        }
+
+        [Fact]
+        public void TerminSeBezPoznamkyNeposune()
+        {
+            KartaZamViewModel karta = new KartaZamViewModel(new Zamestnanec { id = 7, poznamka = " " });
+
+            karta.PosunoutTerminCommand.Execute(null);
+
+            Assert.Equal("Vyplňte poznámku k posunutí termínu", karta.ChybaPopis);
+        }
     }
 }

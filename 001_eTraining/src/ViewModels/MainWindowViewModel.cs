@@ -57,6 +57,8 @@ namespace eTraining.ViewModels
             ZadaniZamViewModel.Zpet += ZpetNaUvod;
             ZadaniZamViewModel.ZpetSeZam += ZpetSeZam;
             ManazerZamViewModel.OtevritStranku += stranka => CurrentPageViewModel = stranka;
+            // The card may have changed the stage, so the list is loaded again.
+            KartaZamViewModel.Zpet += NactiData;
         }
         #endregion
 

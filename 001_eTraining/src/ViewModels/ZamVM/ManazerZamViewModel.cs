@@ -21,7 +21,7 @@ namespace eTraining.ViewModels.ZamVM
 
         #region events
         /// <summary>
-        /// Asks the host to show another page (the employee form); static like the pages' other events.
+        /// Asks the host to show another page (employee form, training card); static like the pages' other events.
         /// </summary>
         public static event EventHandlerOtevritStranku OtevritStranku = delegate { };
         #endregion
@@ -42,6 +42,7 @@ namespace eTraining.ViewModels.ZamVM
         public RelayCommand UkoncitZamCommand { get; private set; }
         public RelayCommand ObnovitZamCommand { get; private set; }
         public RelayCommand SmazatZamCommand { get; private set; }
+        public RelayCommand KartaZamCommand { get; private set; }
         public RelayCommand OtevritInstrukceCommand { get; private set; }
         public RelayCommand OtevritPriruckyCommand { get; private set; }
         public RelayCommand OtevritManualCommand { get; private set; }
@@ -152,6 +153,7 @@ namespace eTraining.ViewModels.ZamVM
             UkoncitZamCommand = new RelayCommand(param => UkoncitZam());
             ObnovitZamCommand = new RelayCommand(param => { if (VybranyZam != null && Zamestnanec.ObnovitZamestance(VybranyZam)) VybranyZam.aktivni = true; });
             SmazatZamCommand = new RelayCommand(param => { if (VybranyZam != null && Zamestnanec.SmazatZamestnance(VybranyZam.id)) SeznamZam.Remove(VybranyZam); });
+            KartaZamCommand = new RelayCommand(param => { if (VybranyZam != null) OtevritStranku(new KartaZamViewModel(VybranyZam)); });
             OtevritInstrukceCommand = new RelayCommand(param => OtevritSoubor(Usek.SelectZaskolovaciInstrukcePath()));
             OtevritPriruckyCommand = new RelayCommand(param => OtevritSoubor(Usek.SelectPriruckyMAPath()));
             OtevritManualCommand = new RelayCommand(param => OtevritSoubor(Usek.SelecManualPath()));
