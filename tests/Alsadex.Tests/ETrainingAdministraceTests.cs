@@ -1,6 +1,8 @@
+using eTraining.Models;
 using eTraining.ViewModels;
 using eTraining.ViewModels.AdministraceVM;
 using eTraining.ViewModels.ZamVM;
+using System.Collections.ObjectModel;
 using System.Reflection;
 using Xunit;
 
@@ -14,6 +16,8 @@ namespace Alsadex.Tests
             MainWindowViewModel host = new MainWindowViewModel();
             host.NactiData();
             ManazerZamViewModel manazer = (ManazerZamViewModel)host.CurrentPageViewModel;
+            // Every host hears the pages' static events; other tests' new employees need a list.
+            manazer.SeznamZam = new ObservableCollection<Zamestnanec>();
 
             manazer.AdministraceCommand.Execute(null);
             Assert.Same(manazer, host.CurrentPageViewModel);

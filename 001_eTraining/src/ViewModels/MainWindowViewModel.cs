@@ -57,7 +57,9 @@ namespace eTraining.ViewModels
             // The pages' events are static, so the host subscribes once here.
             ZadaniZamViewModel.Zpet += ZpetNaUvod;
             ZadaniZamViewModel.ZpetSeZam += ZpetSeZam;
-            ManazerZamViewModel.ZobrazitAdministraci += ZobrazitAdministraci;
+            ManazerZamViewModel.OtevritStranku += stranka => CurrentPageViewModel = stranka;
+            // The card may have changed the stage, so the list is loaded again.
+            KartaZamViewModel.Zpet += NactiData;
             AdministraceViewModel.Zpet += ZpetNaUvod;
         }
         #endregion
@@ -82,11 +84,6 @@ namespace eTraining.ViewModels
         {
             _manazerZam.SeznamZam.Add(zam);
             CurrentPageViewModel = _manazerZam;
-        }
-
-        private void ZobrazitAdministraci()
-        {
-            CurrentPageViewModel = new AdministraceViewModel();
         }
         #endregion
     }
