@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using KompetencniMatice.Models;
+using Nabidka.Commands;
 using Nabidka.ViewModels.AdministraceVM;
 using Nabidka.ViewModels.NabidkaVM;
 using Nabidka.ViewModels.PoptavkaVM;
@@ -41,8 +42,20 @@ namespace Nabidka.ViewModels
             }
         }
 
+        /// <summary>
+        /// The page buttons of the root view: the parameter names an administration page, which
+        /// loads anew; any other (none for the board) shows the board again.
+        /// </summary>
+        public RelayCommand ZobrazitStrankuCommand { get; private set; }
+
         public MainWindowViewModel()
         {
+            ZobrazitStrankuCommand = new RelayCommand(param => CurrentPageViewModel = param switch
+            {
+                "Casy" => new AdministraceCasuViewModel(),
+                _ => _manazerInzeratu
+            });
+
             // The pages' events are static, so the host subscribes once here.
             NovaNabidkaViewModel.Zpet += ZpetNaUvod;
             NovaNabidkaViewModel.ZpetSInzeratem += ZpetSInzeratem;
