@@ -53,6 +53,7 @@ namespace Nabidka.ViewModels
             ZobrazitStrankuCommand = new RelayCommand(param => CurrentPageViewModel = param switch
             {
                 "Casy" => new AdministraceCasuViewModel(),
+                "Smeny" => new AdministraceSmenViewModel(),
                 _ => _manazerInzeratu
             });
 
