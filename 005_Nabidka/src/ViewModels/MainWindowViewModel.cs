@@ -54,6 +54,7 @@ namespace Nabidka.ViewModels
             {
                 "Casy" => new AdministraceCasuViewModel(),
                 "Smeny" => new AdministraceSmenViewModel(),
+                "Duvody" => new AdministraceDuvoduViewModel(),
                 _ => _manazerInzeratu
             });
 
@@ -65,6 +66,7 @@ namespace Nabidka.ViewModels
             NovaPoptavkaViewModel.ZpetSInzeraty += ZpetSInzeraty;
             AdministraceCasuViewModel.Zatmavit += ZmenaZatmaveni;
             AdministraceSmenViewModel.Zatmavit += ZmenaZatmaveni;
+            AdministraceDuvoduViewModel.Zatmavit += ZmenaZatmaveni;
         }
 
         /// <summary>
