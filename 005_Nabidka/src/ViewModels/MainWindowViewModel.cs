@@ -55,6 +55,7 @@ namespace Nabidka.ViewModels
                 "Casy" => new AdministraceCasuViewModel(),
                 "Smeny" => new AdministraceSmenViewModel(),
                 "Duvody" => new AdministraceDuvoduViewModel(),
+                "Pozice" => new AdministracePoziceViewModel(),
                 _ => _manazerInzeratu
             });
 
@@ -67,6 +68,7 @@ namespace Nabidka.ViewModels
             AdministraceCasuViewModel.Zatmavit += ZmenaZatmaveni;
             AdministraceSmenViewModel.Zatmavit += ZmenaZatmaveni;
             AdministraceDuvoduViewModel.Zatmavit += ZmenaZatmaveni;
+            AdministracePoziceViewModel.Zatmavit += ZmenaZatmaveni;
         }
 
         /// <summary>
