@@ -361,7 +361,10 @@ namespace KompetencniMatice.Models
                     myCommand.Parameters.AddWithValue("@uzivatel", kontakt.uzivatel);
                     myCommand.Parameters.AddWithValue("@aktivni", 1);
                     myCommand.Parameters.AddWithValue("@idUseku", kontakt.idUseku);
-                    vracenaHodnota = Convert.ToInt32(myCommand.ExecuteScalar());
+                    // SCOPE_IDENTITY() is NULL when the UPDATE found the row (nothing inserted);
+                    // Convert.ToInt32 would throw on it, so 0 is returned then.
+                    object noveId = myCommand.ExecuteScalar();
+                    vracenaHodnota = noveId == DBNull.Value ? 0 : Convert.ToInt32(noveId);
                     myCommand.Dispose();
                 }
                 catch (Exception ex)

@@ -56,6 +56,7 @@ namespace Nabidka.ViewModels
                 "Smeny" => new AdministraceSmenViewModel(),
                 "Duvody" => new AdministraceDuvoduViewModel(),
                 "Pozice" => new AdministracePoziceViewModel(),
+                "Kontakty" => new AdministraceKontaktuViewModel(),
                 _ => _manazerInzeratu
             });
 
@@ -69,6 +70,7 @@ namespace Nabidka.ViewModels
             AdministraceSmenViewModel.Zatmavit += ZmenaZatmaveni;
             AdministraceDuvoduViewModel.Zatmavit += ZmenaZatmaveni;
             AdministracePoziceViewModel.Zatmavit += ZmenaZatmaveni;
+            AdministraceKontaktuViewModel.Zatmavit += ZmenaZatmaveni;
         }
 
         /// <summary>
