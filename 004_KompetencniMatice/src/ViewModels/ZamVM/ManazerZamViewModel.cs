@@ -1,5 +1,8 @@
+using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading.Tasks;
+using KompetencniMatice.Commands;
 using KompetencniMatice.Models;
 using KompetencniMatice.Properties;
 
@@ -11,6 +14,29 @@ namespace KompetencniMatice.ViewModels.ZamVM
     public class ManazerZamViewModel : ViewModelBase, IPageViewModel
     {
         public string Name => "ManazerZam";
+
+        public RelayCommand<OblastVyroby> ZobrazitOblastCommand { get; private set; }
+        public RelayCommand PouzitFiltrCommand { get; private set; }
+        public RelayCommand ZrusitFiltrCommand { get; private set; }
+
+        /// <summary>
+        /// The overview texts Kompetentce.UlozitZmenuKompetenceZprehledu understands: "-" for none,
+        /// two characters for class 1, three for class 2, the dots giving the rating. Static, so the
+        /// view's combo boxes hold them before their selection is bound.
+        /// </summary>
+        public static string[] SeznamPrehledu { get; } = { "-", "oo", "●o", "●●", "ooo", "●oo", "●●o", "●●●" };
+
+        private string _filtrJmeno;
+        public string FiltrJmeno
+        {
+            get { return _filtrJmeno; }
+            set
+            {
+                if (_filtrJmeno == value) return;
+                _filtrJmeno = value;
+                OnPropertyChanged("FiltrJmeno");
+            }
+        }
 
         private bool _isBusy;
         public bool IsBusy
@@ -60,8 +86,16 @@ namespace KompetencniMatice.ViewModels.ZamVM
             }
         }
 
+        public ManazerZamViewModel()
+        {
+            ZobrazitOblastCommand = new RelayCommand<OblastVyroby>(param => ZobrazitOblast(param));
+            PouzitFiltrCommand = new RelayCommand(param => PouzitFiltr());
+            ZrusitFiltrCommand = new RelayCommand(param => ZrusitFiltr());
+        }
+
         /// <summary>
-        /// Loads the areas and employees of Settings.Default.idUseku on a worker task.
+        /// Loads the areas with their workplaces and the employees of Settings.Default.idUseku on a
+        /// worker task. Loaded areas start hidden.
         /// </summary>
         public void NactiData()
         {
@@ -69,7 +103,89 @@ namespace KompetencniMatice.ViewModels.ZamVM
             {
                 IsBusy = true;
                 SeznamOblasti = OblastVyroby.SelectOblastiVyrobyUseku();
+                ObservableCollection<Pracoviste> seznamPracovist = Pracoviste.SelectPracovisteOblasti(SeznamOblasti);
+                foreach (var item in SeznamOblasti)
+                {
+                    item.seznamPracovist = new ObservableCollection<Pracoviste>(seznamPracovist.Where(d => d.idOblasti == item.id));
+                }
                 SeznamZam = Zamestnanec.SelectZam(Settings.Default.idUseku);
+                IsBusy = false;
+            });
+        }
+
+        /// <summary>
+        /// Called after the area's zobrazit was toggled. One area is shown at a time, so showing an
+        /// area hides the others; the employees' competences then follow the shown area.
+        /// </summary>
+        private void ZobrazitOblast(OblastVyroby oblast)
+        {
+            foreach (var item in SeznamOblasti.Where(d => d != oblast && oblast.zobrazit))
+            {
+                item.zobrazit = false;
+            }
+            Task.Run(() =>
+            {
+                IsBusy = true;
+                NactiKompetence();
+                IsBusy = false;
+            });
+        }
+
+        /// <summary>
+        /// Gives each listed employee their competences at the workplaces of the shown area (one
+        /// Pracoviste per employee and workplace), or none when no area is shown.
+        /// </summary>
+        private void NactiKompetence()
+        {
+            OblastVyroby oblast = SeznamOblasti?.FirstOrDefault(d => d.zobrazit);
+            ObservableCollection<Pracoviste> kompetence = oblast == null ? new ObservableCollection<Pracoviste>()
+                : Kompetentce.SelectKompetenceVsechDaneOblasti(oblast.seznamPracovist.Select(d => d.id).ToList());
+            foreach (var zam in SeznamZam)
+            {
+                zam.zobrazenaOblastVyroby = oblast == null ? null : new OblastVyroby
+                {
+                    id = oblast.id,
+                    nazev = oblast.nazev,
+                    seznamPracovist = new ObservableCollection<Pracoviste>(kompetence.Where(d => d.kompetence.idZam == zam.id).OrderBy(d => d.nazev))
+                };
+            }
+        }
+
+        /// <summary>
+        /// The SQL text holds only the department from the settings; the typed name or personal
+        /// number filters the returned rows.
+        /// </summary>
+        private void PouzitFiltr()
+        {
+            string sqlStr = "SELECT a.id, a.osCislo, a.jmeno, a.prijmeni, a.stredisko, a.datumNastupu, a.pohlavi, " +
+                "a.smenovyModel, a.pozice, a.kategorie, a.idUseku, a.idZapujcenehoUseku, COUNT(b.idZam), c.nazev " +
+                "FROM Zamestnanec AS a " +
+                "LEFT JOIN Inzerat_Inzerat as b on (b.idZam = a.id and b.ukonceno = 0) " +
+                "LEFT JOIN Usek as c on c.id = a.idZapujcenehoUseku " +
+                "WHERE (a.idUseku = " + Settings.Default.idUseku + " OR a.idZapujcenehoUseku = " + Settings.Default.idUseku + ") AND aktivni = 1 " +
+                "GROUP BY a.id, a.osCislo, a.jmeno, a.prijmeni, a.stredisko, a.datumNastupu, a.pohlavi, a.smenovyModel, " +
+                "a.pozice, a.kategorie, a.idUseku, a.idZapujcenehoUseku, b.idZam, c.nazev " +
+                "ORDER BY prijmeni";
+            string filtr = (FiltrJmeno ?? "").Trim();
+
+            Task.Run(() =>
+            {
+                IsBusy = true;
+                SeznamZam = new ObservableCollection<Zamestnanec>(Zamestnanec.SelectFiltrovaniZamestnanci(sqlStr)
+                    .Where(d => (d.osCislo + " " + d.zobrazeneJmeno).IndexOf(filtr, StringComparison.CurrentCultureIgnoreCase) >= 0));
+                NactiKompetence();
+                IsBusy = false;
+            });
+        }
+
+        private void ZrusitFiltr()
+        {
+            FiltrJmeno = "";
+            Task.Run(() =>
+            {
+                IsBusy = true;
+                SeznamZam = Zamestnanec.SelectZam(Settings.Default.idUseku);
+                NactiKompetence();
                 IsBusy = false;
             });
         }
