@@ -1,5 +1,9 @@
+using System;
 using System.Collections.ObjectModel;
+using System.Linq;
+using System.Reflection;
 using KompetencniMatice.Models;
+using KompetencniMatice.ViewModels;
 using KompetencniMatice.ViewModels.ZamVM;
 using Xunit;
 
@@ -22,6 +26,26 @@ namespace Alsadex.Tests
 
             Assert.False(prvni.zobrazit);
             Assert.True(druha.zobrazit);
+        }
+
+        [Fact]
+        public void NovyZamSeVraciDoSeznamuUvodniStranky()
+        {
+            MainWindowViewModel host = new MainWindowViewModel();
+            host.NactiData();
+            ManazerZamViewModel manazer = (ManazerZamViewModel)host.CurrentPageViewModel;
+            // What SelectZam would have loaded.
+            manazer.SeznamZam = new ObservableCollection<Zamestnanec>();
+            manazer.NovyZamCommand.Execute(null);
+            ZadaniZamViewModel zadani = Assert.IsType<ZadaniZamViewModel>(host.CurrentPageViewModel);
+
+            // The event is static and every host of the test run hears it, so only this host's
+            // handler is raised (what ZavriZadaniSeZam does after a successful insert).
+            Delegate zpetSeZam = (Delegate)typeof(ZadaniZamViewModel).GetField("ZpetSeZam", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            zpetSeZam.GetInvocationList().Single(d => d.Target == host).DynamicInvoke(zadani.Zam);
+
+            Assert.Same(zadani.Zam, Assert.Single(manazer.SeznamZam));
+            Assert.Same(manazer, host.CurrentPageViewModel);
         }
     }
 }

@@ -44,6 +44,7 @@ namespace KompetencniMatice.ViewModels
             DetailZamViewModel.Zpet += ZpetNaUvod;
             AdministraceControlViewModel.Zpet += ZpetNaUvod;
             AdministraceControlViewModel.Zatmavit += ZmenaZatmaveni;
+            _manazerZam.ZobrazitStranku += ZobrazitStranku;
         }
 
         /// <summary>
@@ -53,6 +54,11 @@ namespace KompetencniMatice.ViewModels
         {
             _manazerZam.NactiData();
             CurrentPageViewModel = _manazerZam;
+        }
+
+        private void ZobrazitStranku(IPageViewModel stranka)
+        {
+            CurrentPageViewModel = stranka;
         }
 
         private void ZpetNaUvod()

@@ -15,7 +15,14 @@ namespace KompetencniMatice.ViewModels.ZamVM
     {
         public string Name => "ManazerZam";
 
+        /// <summary>
+        /// Asks the host to show a page opened from here; the host subscribes once.
+        /// </summary>
+        public event Action<IPageViewModel> ZobrazitStranku = delegate { };
+
         public RelayCommand<OblastVyroby> ZobrazitOblastCommand { get; private set; }
+        public RelayCommand NovyZamCommand { get; private set; }
+        public RelayCommand EditovatZamCommand { get; private set; }
         public RelayCommand PouzitFiltrCommand { get; private set; }
         public RelayCommand ZrusitFiltrCommand { get; private set; }
 
@@ -91,6 +98,8 @@ namespace KompetencniMatice.ViewModels.ZamVM
             ZobrazitOblastCommand = new RelayCommand<OblastVyroby>(param => ZobrazitOblast(param));
             PouzitFiltrCommand = new RelayCommand(param => PouzitFiltr());
             ZrusitFiltrCommand = new RelayCommand(param => ZrusitFiltr());
+            NovyZamCommand = new RelayCommand(param => ZobrazitStranku(new ZadaniZamViewModel()));
+            EditovatZamCommand = new RelayCommand(param => EditovatZam());
         }
 
         /// <summary>
@@ -176,6 +185,11 @@ namespace KompetencniMatice.ViewModels.ZamVM
                 NactiKompetence();
                 IsBusy = false;
             });
+        }
+
+        private void EditovatZam()
+        {
+            if (VybranyZam != null) ZobrazitStranku(new ZadaniZamViewModel(VybranyZam));
         }
 
         private void ZrusitFiltr()
