@@ -47,5 +47,20 @@ namespace Alsadex.Tests
             Assert.Same(zadani.Zam, Assert.Single(manazer.SeznamZam));
             Assert.Same(manazer, host.CurrentPageViewModel);
         }
+    
+        [Fact]
+        public void DetailSeVraciNaUvodniStranku()
+        {
+            MainWindowViewModel host = new MainWindowViewModel();
+            host.NactiData();
+            ManazerZamViewModel manazer = (ManazerZamViewModel)host.CurrentPageViewModel;
+            manazer.VybranyZam = new Zamestnanec { id = 7 };
+            manazer.ZobrazitDetailCommand.Execute(null);
+            DetailViewModel detail = Assert.IsType<DetailViewModel>(host.CurrentPageViewModel);
+
+            detail.ZpetNaUvodCommand.Execute(null);
+
+            Assert.Same(manazer, host.CurrentPageViewModel);
+        }
     }
 }

@@ -23,6 +23,7 @@ namespace KompetencniMatice.ViewModels.ZamVM
         public RelayCommand<OblastVyroby> ZobrazitOblastCommand { get; private set; }
         public RelayCommand NovyZamCommand { get; private set; }
         public RelayCommand EditovatZamCommand { get; private set; }
+        public RelayCommand ZobrazitDetailCommand { get; private set; }
         public RelayCommand PouzitFiltrCommand { get; private set; }
         public RelayCommand ZrusitFiltrCommand { get; private set; }
 
@@ -100,6 +101,7 @@ namespace KompetencniMatice.ViewModels.ZamVM
             ZrusitFiltrCommand = new RelayCommand(param => ZrusitFiltr());
             NovyZamCommand = new RelayCommand(param => ZobrazitStranku(new ZadaniZamViewModel()));
             EditovatZamCommand = new RelayCommand(param => EditovatZam());
+            ZobrazitDetailCommand = new RelayCommand(param => ZobrazitDetail());
         }
 
         /// <summary>
@@ -190,6 +192,11 @@ namespace KompetencniMatice.ViewModels.ZamVM
         private void EditovatZam()
         {
             if (VybranyZam != null) ZobrazitStranku(new ZadaniZamViewModel(VybranyZam));
+        }
+
+        private void ZobrazitDetail()
+        {
+            if (VybranyZam != null) ZobrazitStranku(new DetailViewModel(VybranyZam));
         }
 
         private void ZrusitFiltr()
