@@ -62,5 +62,33 @@ namespace Alsadex.Tests
 
             Assert.Same(manazer, host.CurrentPageViewModel);
         }
+    
+        [Fact]
+        public void DetailZamSeVraciNaUvodniStranku()
+        {
+            MainWindowViewModel host = new MainWindowViewModel();
+            host.NactiData();
+            ManazerZamViewModel manazer = (ManazerZamViewModel)host.CurrentPageViewModel;
+            manazer.VybranyZam = new Zamestnanec { id = 7 };
+            manazer.ZobrazitDetailZamCommand.Execute(null);
+            DetailZamViewModel detail = Assert.IsType<DetailZamViewModel>(host.CurrentPageViewModel);
+
+            detail.ZpetNaUvodCommand.Execute(null);
+
+            Assert.Same(manazer, host.CurrentPageViewModel);
+        }
+    
+        [Fact]
+        public void DetailZamEditujeJenAktualniUsek()
+        {
+            DetailZamViewModel detail = new DetailZamViewModel(new Zamestnanec { id = 7 });
+
+            // The department button's CommandParameter is that department's id.
+            detail.ZmenaUsekuCommand.Execute(5);
+            Assert.False(detail.Editace);
+
+            detail.ZmenaUsekuNaAktualniCommand.Execute(null);
+            Assert.True(detail.Editace);
+        }
     }
 }

@@ -24,6 +24,7 @@ namespace KompetencniMatice.ViewModels.ZamVM
         public RelayCommand NovyZamCommand { get; private set; }
         public RelayCommand EditovatZamCommand { get; private set; }
         public RelayCommand ZobrazitDetailCommand { get; private set; }
+        public RelayCommand ZobrazitDetailZamCommand { get; private set; }
         public RelayCommand PouzitFiltrCommand { get; private set; }
         public RelayCommand ZrusitFiltrCommand { get; private set; }
 
@@ -102,6 +103,7 @@ namespace KompetencniMatice.ViewModels.ZamVM
             NovyZamCommand = new RelayCommand(param => ZobrazitStranku(new ZadaniZamViewModel()));
             EditovatZamCommand = new RelayCommand(param => EditovatZam());
             ZobrazitDetailCommand = new RelayCommand(param => ZobrazitDetail());
+            ZobrazitDetailZamCommand = new RelayCommand(param => ZobrazitDetailZam());
         }
 
         /// <summary>
@@ -197,6 +199,11 @@ namespace KompetencniMatice.ViewModels.ZamVM
         private void ZobrazitDetail()
         {
             if (VybranyZam != null) ZobrazitStranku(new DetailViewModel(VybranyZam));
+        }
+
+        private void ZobrazitDetailZam()
+        {
+            if (VybranyZam != null) ZobrazitStranku(new DetailZamViewModel(VybranyZam));
         }
 
         private void ZrusitFiltr()
