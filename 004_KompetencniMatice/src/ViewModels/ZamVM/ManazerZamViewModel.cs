@@ -2,7 +2,9 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows;
 using KompetencniMatice.Commands;
+using KompetencniMatice.DialogWindows;
 using KompetencniMatice.Models;
 using KompetencniMatice.Properties;
 
@@ -25,6 +27,7 @@ namespace KompetencniMatice.ViewModels.ZamVM
         public RelayCommand EditovatZamCommand { get; private set; }
         public RelayCommand ZobrazitDetailCommand { get; private set; }
         public RelayCommand ZobrazitDetailZamCommand { get; private set; }
+        public RelayCommand NabidnoutZamCommand { get; private set; }
         public RelayCommand PouzitFiltrCommand { get; private set; }
         public RelayCommand ZrusitFiltrCommand { get; private set; }
 
@@ -104,6 +107,7 @@ namespace KompetencniMatice.ViewModels.ZamVM
             EditovatZamCommand = new RelayCommand(param => EditovatZam());
             ZobrazitDetailCommand = new RelayCommand(param => ZobrazitDetail());
             ZobrazitDetailZamCommand = new RelayCommand(param => ZobrazitDetailZam());
+            NabidnoutZamCommand = new RelayCommand(param => NabidnoutZam());
         }
 
         /// <summary>
@@ -204,6 +208,22 @@ namespace KompetencniMatice.ViewModels.ZamVM
         private void ZobrazitDetailZam()
         {
             if (VybranyZam != null) ZobrazitStranku(new DetailZamViewModel(VybranyZam));
+        }
+
+        /// <summary>
+        /// Offers the chosen employee on the board in the offer window. A saved offer has its new
+        /// id, and the list then shows the employee as offered.
+        /// </summary>
+        private void NabidnoutZam()
+        {
+            if (VybranyZam == null) return;
+            Zamestnanec zam = VybranyZam;
+            NabidkaZamViewModel nabidka = new NabidkaZamViewModel(zam);
+            NabidkaZam okno = new NabidkaZam();
+            okno.DataContext = nabidka;
+            okno.Owner = Application.Current.MainWindow;
+            okno.ShowDialog();
+            if (nabidka.NovyInzerat.id != 0) zam.nabidnut = true;
         }
 
         private void ZrusitFiltr()
