@@ -28,6 +28,8 @@ namespace KompetencniMatice.ViewModels.ZamVM
         public RelayCommand ZobrazitDetailCommand { get; private set; }
         public RelayCommand ZobrazitDetailZamCommand { get; private set; }
         public RelayCommand NabidnoutZamCommand { get; private set; }
+        public RelayCommand UkoncitZamCommand { get; private set; }
+        public RelayCommand SmazatZamCommand { get; private set; }
         public RelayCommand PouzitFiltrCommand { get; private set; }
         public RelayCommand ZrusitFiltrCommand { get; private set; }
 
@@ -108,6 +110,8 @@ namespace KompetencniMatice.ViewModels.ZamVM
             ZobrazitDetailCommand = new RelayCommand(param => ZobrazitDetail());
             ZobrazitDetailZamCommand = new RelayCommand(param => ZobrazitDetailZam());
             NabidnoutZamCommand = new RelayCommand(param => NabidnoutZam());
+            UkoncitZamCommand = new RelayCommand(param => UkoncitZam());
+            SmazatZamCommand = new RelayCommand(param => SmazatZam());
         }
 
         /// <summary>
@@ -224,6 +228,19 @@ namespace KompetencniMatice.ViewModels.ZamVM
             okno.Owner = Application.Current.MainWindow;
             okno.ShowDialog();
             if (nabidka.NovyInzerat.id != 0) zam.nabidnut = true;
+        }
+
+        /// <summary>
+        /// Finishing makes the employee inactive, so they leave the list once it is saved.
+        /// </summary>
+        private void UkoncitZam()
+        {
+            if (VybranyZam != null && Zamestnanec.UkoncitZamestnance(VybranyZam)) SeznamZam.Remove(VybranyZam);
+        }
+
+        private void SmazatZam()
+        {
+            if (VybranyZam != null && Zamestnanec.SmazatZamestnance(VybranyZam.id)) SeznamZam.Remove(VybranyZam);
         }
 
         private void ZrusitFiltr()
