@@ -1,0 +1,96 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using KompetencniMatice.Models;
+using Nabidka.ViewModels.NabidkaVM;
+using Xunit;
+
+namespace Alsadex.Tests
+{
+    /// <summary>
+    /// In a Debug build every property setter looks its name up with TypeDescriptor, which reads the
+    /// types of all the view model's properties, RelayCommand&lt;Window&gt; among them, and WPF is not
+    /// here. This provider answers with the property names only.
+    /// </summary>
+    sealed class JmenaVlastnosti : TypeDescriptionProvider
+    {
+        internal static void Registrovat(params Type[] typy)
+        {
+            foreach (Type typ in typy)
+                TypeDescriptor.AddProvider(new JmenaVlastnosti(), typ);
+        }
+
+        public override ICustomTypeDescriptor GetTypeDescriptor(Type typ, object instance) => new Popis(typ);
+
+        sealed class Popis(Type typ) : CustomTypeDescriptor
+        {
+            public override PropertyDescriptorCollection GetProperties() => new PropertyDescriptorCollection(
+                typ.GetProperties().Select(p => TypeDescriptor.CreateProperty(typ, p.Name, typeof(object))).ToArray());
+        }
+    }
+
+    public class NabidkaInzeratyTests
+    {
+        static NabidkaInzeratyTests()
+        {
+            JmenaVlastnosti.Registrovat(typeof(NovaNabidkaViewModel));
+        }
+
+        // The constructors create RelayCommand<Window>, which needs WPF, so the checks run on a view
+        // model made without its constructor, holding only the edited notice.
+        internal static T Zadani<T>(Inzerat inzerat)
+        {
+            T vm = (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
+            typeof(T).GetProperty("NovyInzerat").SetValue(vm, inzerat);
+            return vm;
+        }
+
+        internal static object Zavolej(object vm, string metoda, params object[] parametry)
+        {
+            return vm.GetType().GetMethod(metoda, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(vm, parametry);
+        }
+
+        internal static Inzerat Inzerat(int odZaDni, int doZaDni, int usekZam = 1)
+        {
+            return new Inzerat
+            {
+                datumOd = DateTime.Now.AddDays(odZaDni),
+                datumDo = DateTime.Now.AddDays(doZaDni),
+                zadavajici = new KontaktniOsoba { idUseku = 1 },
+                zamestnanec = new Zamestnanec { idUseku = usekZam }
+            };
+        }
+
+        [Theory]
+        [InlineData(10, 8, 1, "Datum do nesmí být menší jak datum od")]
+        [InlineData(2, 8, 1, "Datum od může být nastaveno nejméně 3 dny dopředu")]
+        [InlineData(7, 8, 2, "Zaměstnanec nespadá pod kontaktní osobu!")]
+        [InlineData(7, 8, 1, null)]
+        public void KontrolaUpraveneNabidky(int odZaDni, int doZaDni, int usekZam, string chyba)
+        {
+            NovaNabidkaViewModel vm = Zadani<NovaNabidkaViewModel>(Inzerat(odZaDni, doZaDni, usekZam));
+            vm.CasOdText = "Jiné...";
+            vm.JinyCasOdText = "5:30";
+
+            Assert.Equal(chyba == null, (bool)Zavolej(vm, "Kontrola"));
+            Assert.Equal(chyba, vm.ChybaPopis);
+            Assert.Equal("5:30", vm.NovyInzerat.casOd);
+        }
+
+        [Theory]
+        [InlineData(4, "plus", 5)]
+        [InlineData(5, "plus", 5)]
+        [InlineData(1, "minus", 0)]
+        [InlineData(0, "minus", 0)]
+        public void DobaReakceZustavaMeziNulouAPeti(int dobaReakce, string operace, int vysledek)
+        {
+            Inzerat inzerat = Inzerat(7, 8);
+            inzerat.dobaReakce = dobaReakce;
+            Zavolej(Zadani<NovaNabidkaViewModel>(inzerat), "ZmenitPocetDniReakce", operace);
+
+            Assert.Equal(vysledek, inzerat.dobaReakce);
+        }
+    }
+}
