@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using KompetencniMatice.Models;
 using Nabidka.ViewModels.NabidkaVM;
+using Nabidka.ViewModels.PoptavkaVM;
 using Xunit;
 
 namespace Alsadex.Tests
@@ -35,7 +36,7 @@ namespace Alsadex.Tests
     {
         static NabidkaInzeratyTests()
         {
-            JmenaVlastnosti.Registrovat(typeof(NovaNabidkaViewModel));
+            JmenaVlastnosti.Registrovat(typeof(NovaNabidkaViewModel), typeof(NovaPoptavkaViewModel));
         }
 
         // The constructors create RelayCommand<Window>, which needs WPF, so the checks run on a view
@@ -91,6 +92,34 @@ namespace Alsadex.Tests
             Zavolej(Zadani<NovaNabidkaViewModel>(inzerat), "ZmenitPocetDniReakce", operace);
 
             Assert.Equal(vysledek, inzerat.dobaReakce);
+        }
+
+        [Theory]
+        [InlineData(10, 8, "Datum do nesmí být menší jak datum od")]
+        [InlineData(2, 8, "Datum od může být nastaveno nejméně 3 dny dopředu")]
+        [InlineData(7, 8, null)]
+        public void KontrolaPoptavky(int odZaDni, int doZaDni, string chyba)
+        {
+            NovaPoptavkaViewModel vm = Zadani<NovaPoptavkaViewModel>(Inzerat(odZaDni, doZaDni));
+            vm.DuvodText = "Jiné...";
+            vm.JinyDuvodText = "Dovolená";
+
+            Assert.Equal(chyba == null, (bool)Zavolej(vm, "Kontrola"));
+            Assert.Equal(chyba, vm.ChybaPopis);
+            Assert.Equal("Dovolená", vm.NovyInzerat.duvod);
+        }
+
+        [Theory]
+        [InlineData(1, "plus", 2)]
+        [InlineData(2, "minus", 1)]
+        [InlineData(1, "minus", 1)]
+        public void PocetKopiiNeklesnePodJedna(int pocet, string operace, int vysledek)
+        {
+            NovaPoptavkaViewModel vm = Zadani<NovaPoptavkaViewModel>(Inzerat(7, 8));
+            vm.PocetKopii = pocet;
+            Zavolej(vm, "ZmenitPocetKopii", operace);
+
+            Assert.Equal(vysledek, vm.PocetKopii);
         }
     }
 }

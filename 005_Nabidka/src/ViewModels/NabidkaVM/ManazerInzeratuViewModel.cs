@@ -7,6 +7,7 @@ using System.Windows;
 using KompetencniMatice.Models;
 using Nabidka.Commands;
 using Nabidka.DialogWindows;
+using Nabidka.ViewModels.PoptavkaVM;
 
 namespace Nabidka.ViewModels.NabidkaVM
 {
@@ -110,6 +111,7 @@ namespace Nabidka.ViewModels.NabidkaVM
         public RelayCommand ZrusitFiltrCommand { get; private set; }
         public RelayCommand SmazatInzeratCommand { get; private set; }
         public RelayCommand NovaNabidkaCommand { get; private set; }
+        public RelayCommand NovaPoptavkaCommand { get; private set; }
         public RelayCommand UpravitInzeratCommand { get; private set; }
         #endregion
 
@@ -119,6 +121,7 @@ namespace Nabidka.ViewModels.NabidkaVM
             ZrusitFiltrCommand = new RelayCommand((param) => ZrusitFiltr());
             SmazatInzeratCommand = new RelayCommand((param) => SmazatInzerat());
             NovaNabidkaCommand = new RelayCommand((param) => OtevritOkno(new NovaNabidkaWindow(), new NovaNabidkaViewModel()));
+            NovaPoptavkaCommand = new RelayCommand((param) => OtevritOkno(new NovaPoptavkaWindow(), new NovaPoptavkaViewModel()));
             UpravitInzeratCommand = new RelayCommand((param) => UpravitInzerat());
         }
 
@@ -178,7 +181,7 @@ namespace Nabidka.ViewModels.NabidkaVM
         }
 
         /// <summary>
-        /// Opens a window of a new or edited notice; a new notice comes back to the board through ZpetSInzeratem.
+        /// Opens a window of a new or edited notice; a new notice comes back to the board through ZpetSInzeratem or ZpetSInzeraty.
         /// </summary>
         void OtevritOkno(Window okno, object viewModel)
         {
@@ -194,6 +197,8 @@ namespace Nabidka.ViewModels.NabidkaVM
         {
             if (VybranyInzerat != null && VybranyInzerat.typ == 1)
                 OtevritOkno(new NovaNabidkaWindow(), new NovaNabidkaViewModel(VybranyInzerat));
+            else if (VybranyInzerat != null)
+                OtevritOkno(new NovaPoptavkaWindow(), new NovaPoptavkaViewModel(VybranyInzerat));
         }
     }
 }

@@ -385,8 +385,12 @@ namespace Nabidka.ViewModels.PoptavkaVM
                         ObservableCollection<Inzerat> noveInzeraty = new ObservableCollection<Inzerat>();
                         for (int i = 0; i < PocetKopii; i++)
                         {
-                            NovyInzerat.id = Inzerat.VlozitPoptavku(NovyInzerat);
-                            noveInzeraty.Add(NovyInzerat);
+                            // Each copy is its own notice with its own id, not the same object again
+                            Inzerat kopie = new Inzerat { datumVytvoreni = NovyInzerat.datumVytvoreni, datumOd = NovyInzerat.datumOd, datumDo = NovyInzerat.datumDo,
+                                casOd = NovyInzerat.casOd, casDo = NovyInzerat.casDo, duvod = NovyInzerat.duvod, zadavajici = NovyInzerat.zadavajici, typ = NovyInzerat.typ,
+                                status = NovyInzerat.status, pohlavi = NovyInzerat.pohlavi, smenovyModel = NovyInzerat.smenovyModel, pozice = NovyInzerat.pozice, dobaReakce = NovyInzerat.dobaReakce };
+                            kopie.id = Inzerat.VlozitPoptavku(kopie);
+                            noveInzeraty.Add(kopie);
                         }
 
                         ZpetSInzeraty(noveInzeraty);
