@@ -121,5 +121,16 @@ namespace Alsadex.Tests
 
             Assert.Equal(vysledek, vm.PocetKopii);
         }
+
+        [Theory]
+        [InlineData(1, true)]
+        [InlineData(2, false)]
+        public void NaNabidkuNereagujeUsekZadavajiciho(int usekReagujiciho, bool chybaReakce)
+        {
+            ReakceNaNabidkuViewModel vm = new ReakceNaNabidkuViewModel(Inzerat(7, 8));
+            vm.Reagujici = new KontaktniOsoba { idUseku = usekReagujiciho };
+
+            Assert.Equal(chybaReakce, vm.ChybaReakce);
+        }
     }
 }

@@ -113,6 +113,7 @@ namespace Nabidka.ViewModels.NabidkaVM
         public RelayCommand NovaNabidkaCommand { get; private set; }
         public RelayCommand NovaPoptavkaCommand { get; private set; }
         public RelayCommand UpravitInzeratCommand { get; private set; }
+        public RelayCommand ReagovatCommand { get; private set; }
         #endregion
 
         public ManazerInzeratuViewModel()
@@ -123,6 +124,7 @@ namespace Nabidka.ViewModels.NabidkaVM
             NovaNabidkaCommand = new RelayCommand((param) => OtevritOkno(new NovaNabidkaWindow(), new NovaNabidkaViewModel()));
             NovaPoptavkaCommand = new RelayCommand((param) => OtevritOkno(new NovaPoptavkaWindow(), new NovaPoptavkaViewModel()));
             UpravitInzeratCommand = new RelayCommand((param) => UpravitInzerat());
+            ReagovatCommand = new RelayCommand((param) => Reagovat());
         }
 
         /// <summary>
@@ -199,6 +201,29 @@ namespace Nabidka.ViewModels.NabidkaVM
                 OtevritOkno(new NovaNabidkaWindow(), new NovaNabidkaViewModel(VybranyInzerat));
             else if (VybranyInzerat != null)
                 OtevritOkno(new NovaPoptavkaWindow(), new NovaPoptavkaViewModel(VybranyInzerat));
+        }
+
+        /// <summary>
+        /// Response to a running notice, confirmed in its dialog; the board then shows status 2.
+        /// </summary>
+        void Reagovat()
+        {
+            Inzerat inzerat = VybranyInzerat;
+            if (inzerat == null || inzerat.status != 1)
+                return;
+
+            if (inzerat.typ == 1)
+            {
+                ReakceNaNabidkuViewModel reakce = new ReakceNaNabidkuViewModel(inzerat);
+                ReakceNaNabidkuWindow okno = new ReakceNaNabidkuWindow();
+                OtevritOkno(okno, reakce);
+                if (okno.reagovat && reakce.Reagujici != null && !reakce.ChybaReakce)
+                {
+                    inzerat.reagujici = reakce.Reagujici;
+                    Inzerat.ReagovatNaNabidku(inzerat);
+                    inzerat.status = 2;
+                }
+            }
         }
     }
 }
