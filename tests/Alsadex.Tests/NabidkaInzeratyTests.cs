@@ -132,5 +132,19 @@ namespace Alsadex.Tests
 
             Assert.Equal(chybaReakce, vm.ChybaReakce);
         }
+
+        [Theory]
+        [InlineData(2, 3, "Vybraný zaměstnanec nespadá pod kontaktní osobu!")]
+        [InlineData(1, 1, "Nelze zapůjčit zaměstnance na stejný úsek, na kterém pracuje!")]
+        [InlineData(2, 2, "")]
+        public void NaPoptavkuReagujeZamestnanecUsekuReagujiciho(int usekReagujiciho, int usekZam, string popisChyby)
+        {
+            ReakceNaPoptavkuViewModel vm = new ReakceNaPoptavkuViewModel(Inzerat(7, 8));
+            vm.ZamestnanecNaPoptavku = new Zamestnanec { idUseku = usekZam };
+            vm.Reagujici = new KontaktniOsoba { idUseku = usekReagujiciho };
+
+            Assert.Equal(popisChyby != "", vm.ChybaReakce);
+            Assert.Equal(popisChyby, vm.PopisChyby);
+        }
     }
 }

@@ -970,6 +970,48 @@ namespace KompetencniMatice.Models
 
 
         /// <summary>
+        /// Records a response to a request. inzerat.zamestnanec (the responder's employee) and
+        /// inzerat.reagujici must both be set, because their ids are the parameters.
+        /// </summary>
+        public static void ReagovatNaPoptavku(Inzerat inzerat)
+        {
+            // Two UPDATE statements go in one batch on one command. The responder's employee is
+            // marked as lent to the poster's usek, and the notice gets that employee, the responder,
+            // status 2 and the same usek.
+            string sqlStr = "UPDATE Zamestnanec SET idZapujcenehoUseku=@idZapujcenehoUseku WHERE id = @idZam; " +
+                            "UPDATE Inzerat_Inzerat SET idZam=@idZam, idReagujiciho=@idReagujiciho, status=2, idZapujcenehoUseku=@idZapujcenehoUseku, ntReagujiciho=@ntReagujiciho WHERE id = @id";
+
+            using (SqlConnection connection = new SqlConnection(ConnectionString.connectionString))
+            {
+                try
+                {
+                    connection.Open();
+
+                    SqlCommand cmd = new SqlCommand(sqlStr, connection);
+                    cmd.Parameters.AddWithValue("@idZapujcenehoUseku", inzerat.zadavajici.idUseku);
+                    cmd.Parameters.AddWithValue("@idZam", inzerat.zamestnanec.id);
+                    cmd.Parameters.AddWithValue("@idReagujiciho", inzerat.reagujici.id);
+                    cmd.Parameters.AddWithValue("@ntReagujiciho", inzerat.reagujici.uzivatel);
+                    cmd.Parameters.AddWithValue("@id", inzerat.id);
+
+                    cmd.ExecuteNonQuery();
+
+                    cmd.Dispose();
+                }
+                catch (Exception ex)
+                {
+                    // As in ReagovatNaNabidku, the error is only shown to the user.
+                    MessageBox.Show(ex.Message, "Problém s připojením");
+                }
+                finally
+                {
+                    connection.Close();
+                }
+            }
+        }
+
+
+        /// <summary>
         /// Deletes the row outright rather than setting ukonceno, so the notice also disappears
         /// from the employee history.
         /// </summary>

@@ -224,6 +224,19 @@ namespace Nabidka.ViewModels.NabidkaVM
                     inzerat.status = 2;
                 }
             }
+            else
+            {
+                ReakceNaPoptavkuViewModel reakce = new ReakceNaPoptavkuViewModel(inzerat);
+                ReakceNaPoptavkuWindow okno = new ReakceNaPoptavkuWindow();
+                OtevritOkno(okno, reakce);
+                if (okno.reagovat && reakce.Reagujici != null && reakce.ZamestnanecNaPoptavku != null && !reakce.ChybaReakce)
+                {
+                    inzerat.reagujici = reakce.Reagujici;
+                    inzerat.zamestnanec = reakce.ZamestnanecNaPoptavku;
+                    Inzerat.ReagovatNaPoptavku(inzerat);
+                    inzerat.status = 2;
+                }
+            }
         }
     }
 }
