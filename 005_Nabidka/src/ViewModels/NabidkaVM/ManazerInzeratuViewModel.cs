@@ -8,6 +8,8 @@ using KompetencniMatice.Models;
 using Nabidka.Commands;
 using Nabidka.DialogWindows;
 using Nabidka.ViewModels.PoptavkaVM;
+using Nabidka.ViewModels.ZamestnanecVM;
+using Nabidka.Views.ZamestnanecView;
 
 namespace Nabidka.ViewModels.NabidkaVM
 {
@@ -114,6 +116,7 @@ namespace Nabidka.ViewModels.NabidkaVM
         public RelayCommand NovaPoptavkaCommand { get; private set; }
         public RelayCommand UpravitInzeratCommand { get; private set; }
         public RelayCommand ReagovatCommand { get; private set; }
+        public RelayCommand DetailZamCommand { get; private set; }
         #endregion
 
         public ManazerInzeratuViewModel()
@@ -125,6 +128,7 @@ namespace Nabidka.ViewModels.NabidkaVM
             NovaPoptavkaCommand = new RelayCommand((param) => OtevritOkno(new NovaPoptavkaWindow(), new NovaPoptavkaViewModel()));
             UpravitInzeratCommand = new RelayCommand((param) => UpravitInzerat());
             ReagovatCommand = new RelayCommand((param) => Reagovat());
+            DetailZamCommand = new RelayCommand((param) => ZobrazitDetailZam());
         }
 
         /// <summary>
@@ -237,6 +241,15 @@ namespace Nabidka.ViewModels.NabidkaVM
                     inzerat.status = 2;
                 }
             }
+        }
+
+        /// <summary>
+        /// Detail of the notice's employee: departments, competences and lending history.
+        /// </summary>
+        void ZobrazitDetailZam()
+        {
+            if (VybranyInzerat != null && VybranyInzerat.zamestnanec != null)
+                OtevritOkno(new DetailZam(), new DetailZamViewModel(VybranyInzerat.zamestnanec));
         }
     }
 }
