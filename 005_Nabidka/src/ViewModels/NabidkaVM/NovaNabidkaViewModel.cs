@@ -3,6 +3,7 @@ using Nabidka.Commands;
 using Nabidka.DialogWindows;
 using KompetencniMatice.DialogWindows;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
@@ -505,7 +506,6 @@ namespace Nabidka.ViewModels.NabidkaVM
                 IsBusy = true;
                 bool jeNum = false;
                 string selectPodminka = "SELECT id, osCislo, jmeno, prijmeni, stredisko, smenovyModel, pozice, pohlavi, idUseku FROM Zamestnanec WHERE id > 0";
-                string hledany = jmeno != null ? jmeno.Replace("'", "''") : null;
                 if (jmeno != null)
                 {
                     for (int i = 0; i < jmeno.Length; i++)
@@ -516,24 +516,27 @@ namespace Nabidka.ViewModels.NabidkaVM
                         }
                     }
                 }
+                // The typed text filters the returned rows, it does not go into the SQL text
+                IEnumerable<Zamestnanec> seznam = Zamestnanec.HledejZam(selectPodminka);
                 //osCislo je num, podle nej znackuj
                 if (jeNum)
                 {
-                    selectPodminka += " AND osCislo LIKE '" + hledany + "%'";
+                    seznam = seznam.Where(d => d.osCislo.StartsWith(jmeno, StringComparison.CurrentCultureIgnoreCase));
                 }
-                else if (hledany != null)
+                else if (jmeno != null)
                 {
-                    if (!hledany.Contains(" "))
+                    if (!jmeno.Contains(" "))
                     {
-                        selectPodminka += " AND prijmeni LIKE '" + hledany + "%'";
+                        seznam = seznam.Where(d => d.prijmeni.StartsWith(jmeno, StringComparison.CurrentCultureIgnoreCase));
                     }
                     else
                     {
-                        selectPodminka += " AND prijmeni LIKE '" + hledany.Split(' ')[0] + "' AND jmeno LIKE '" + hledany.Split(' ')[1] + "%'";
+                        seznam = seznam.Where(d => d.prijmeni.Equals(jmeno.Split(' ')[0], StringComparison.CurrentCultureIgnoreCase)
+                                                && d.jmeno.StartsWith(jmeno.Split(' ')[1], StringComparison.CurrentCultureIgnoreCase));
                     }
 
                 }
-                SeznamZamProVybrani = Zamestnanec.HledejZam(selectPodminka);
+                SeznamZamProVybrani = new ObservableCollection<Zamestnanec>(seznam);
                 IsBusy = false;
             });
         }
@@ -561,11 +564,9 @@ namespace Nabidka.ViewModels.NabidkaVM
             {
                 IsBusy = true;
                 string selectPodminka = "SELECT id, jmeno, oddeleni, stredisko, usek, klapka, mobil, email, pozice, smenovyModel, zavod, hala, vchod, mistoVyzvednuti, uzivatel FROM Inzerat_KontaktniOsoba WHERE id > 0";
-                if(jmeno != null)
-                {
-                    selectPodminka += " AND jmeno LIKE '"+ jmeno.Replace("'", "''") +"%'";
-                }
-                SeznamKontaktuProVybrani = KontaktniOsoba.HledejKontakt(selectPodminka);
+                // The typed name filters the returned rows, it does not go into the SQL text
+                SeznamKontaktuProVybrani = new ObservableCollection<KontaktniOsoba>(KontaktniOsoba.HledejKontakt(selectPodminka)
+                    .Where(d => jmeno == null || d.jmeno.StartsWith(jmeno, StringComparison.CurrentCultureIgnoreCase)));
                 IsBusy = false;
             });
         }
