@@ -10,30 +10,30 @@ using Xunit;
 
 namespace Alsadex.Tests
 {
-    /// <summary>
-    /// In a Debug build every property setter looks its name up with TypeDescriptor, which reads the
-    /// types of all the view model's properties, RelayCommand&lt;Window&gt; among them, and WPF is not
-    /// here. This provider answers with the property names only.
-    /// </summary>
-    sealed class JmenaVlastnosti : TypeDescriptionProvider
-    {
-        internal static void Registrovat(params Type[] typy)
-        {
-            foreach (Type typ in typy)
-                TypeDescriptor.AddProvider(new JmenaVlastnosti(), typ);
-        }
-
-        public override ICustomTypeDescriptor GetTypeDescriptor(Type typ, object instance) => new Popis(typ);
-
-        sealed class Popis(Type typ) : CustomTypeDescriptor
-        {
-            public override PropertyDescriptorCollection GetProperties() => new PropertyDescriptorCollection(
-                typ.GetProperties().Select(p => TypeDescriptor.CreateProperty(typ, p.Name, typeof(object))).ToArray());
-        }
-    }
-
     public class NabidkaInzeratyTests
     {
+        /// <summary>
+        /// In a Debug build every property setter looks its name up with TypeDescriptor, which reads the
+        /// types of all the view model's properties, RelayCommand&lt;Window&gt; among them, and WPF is not
+        /// here. This provider answers with the property names only.
+        /// </summary>
+        private sealed class JmenaVlastnosti : TypeDescriptionProvider
+        {
+            public static void Registrovat(params Type[] typy)
+            {
+                foreach (Type typ in typy)
+                    TypeDescriptor.AddProvider(new JmenaVlastnosti(), typ);
+            }
+
+            public override ICustomTypeDescriptor GetTypeDescriptor(Type typ, object instance) => new Popis(typ);
+
+            sealed class Popis(Type typ) : CustomTypeDescriptor
+            {
+                public override PropertyDescriptorCollection GetProperties() => new PropertyDescriptorCollection(
+                    typ.GetProperties().Select(p => TypeDescriptor.CreateProperty(typ, p.Name, typeof(object))).ToArray());
+            }
+        }
+
         static NabidkaInzeratyTests()
         {
             JmenaVlastnosti.Registrovat(typeof(NovaNabidkaViewModel), typeof(NovaPoptavkaViewModel));
@@ -41,19 +41,19 @@ namespace Alsadex.Tests
 
         // The constructors create RelayCommand<Window>, which needs WPF, so the checks run on a view
         // model made without its constructor, holding only the edited notice.
-        internal static T Zadani<T>(Inzerat inzerat)
+        static T Zadani<T>(Inzerat inzerat)
         {
             T vm = (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
             typeof(T).GetProperty("NovyInzerat").SetValue(vm, inzerat);
             return vm;
         }
 
-        internal static object Zavolej(object vm, string metoda, params object[] parametry)
+        static object Zavolej(object vm, string metoda, params object[] parametry)
         {
             return vm.GetType().GetMethod(metoda, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(vm, parametry);
         }
 
-        internal static Inzerat Inzerat(int odZaDni, int doZaDni, int usekZam = 1)
+        static Inzerat Inzerat(int odZaDni, int doZaDni, int usekZam = 1)
         {
             return new Inzerat
             {
