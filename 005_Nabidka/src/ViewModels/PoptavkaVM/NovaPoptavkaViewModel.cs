@@ -385,8 +385,12 @@ namespace Nabidka.ViewModels.PoptavkaVM
                         ObservableCollection<Inzerat> noveInzeraty = new ObservableCollection<Inzerat>();
                         for (int i = 0; i < PocetKopii; i++)
                         {
-                            NovyInzerat.id = Inzerat.VlozitPoptavku(NovyInzerat);
-                            noveInzeraty.Add(NovyInzerat);
+                            // Each copy is its own notice with its own id, not the same object again
+                            Inzerat kopie = new Inzerat { datumVytvoreni = NovyInzerat.datumVytvoreni, datumOd = NovyInzerat.datumOd, datumDo = NovyInzerat.datumDo,
+                                casOd = NovyInzerat.casOd, casDo = NovyInzerat.casDo, duvod = NovyInzerat.duvod, zadavajici = NovyInzerat.zadavajici, typ = NovyInzerat.typ,
+                                status = NovyInzerat.status, pohlavi = NovyInzerat.pohlavi, smenovyModel = NovyInzerat.smenovyModel, pozice = NovyInzerat.pozice, dobaReakce = NovyInzerat.dobaReakce };
+                            kopie.id = Inzerat.VlozitPoptavku(kopie);
+                            noveInzeraty.Add(kopie);
                         }
 
                         ZpetSInzeraty(noveInzeraty);
@@ -468,14 +472,11 @@ namespace Nabidka.ViewModels.PoptavkaVM
             Task.Run(() =>
             {
                 IsBusy = true;
-                // Hledání kontaktu v místě uživatele
-                string dopSql = $"SELECT id, jmeno, oddeleni, stredisko, usek, klapka, mobil, email, pozice, smenovyModel, zavod, hala, vchod, mistoVyzvednuti, uzivatel FROM Inzerat_KontaktniOsoba WHERE id = {NovyInzerat.zadavajici.idUseku.ToString()}";
-                // Pokud je vyplněno jméno, přidá se do dopřesňujícího dotazu
-                if (jmeno != null)
-                {
-                    dopSql += $" AND jmeno LIKE '{jmeno.Replace("'", "''") + "%"}'";
-                }
-                SeznamKontaktuProVybrani = KontaktniOsoba.HledejKontakt(dopSql);
+                // Hledání kontaktu v místě uživatele (úsek zadávajícího)
+                string dopSql = $"SELECT id, jmeno, oddeleni, stredisko, usek, klapka, mobil, email, pozice, smenovyModel, zavod, hala, vchod, mistoVyzvednuti, uzivatel FROM Inzerat_KontaktniOsoba WHERE idUseku = {NovyInzerat.zadavajici.idUseku.ToString()}";
+                // Pokud je vyplněno jméno, filtruje vrácené kontakty (do SQL textu nejde)
+                SeznamKontaktuProVybrani = new ObservableCollection<KontaktniOsoba>(KontaktniOsoba.HledejKontakt(dopSql)
+                    .Where(d => jmeno == null || d.jmeno.StartsWith(jmeno, StringComparison.CurrentCultureIgnoreCase)));
                 IsBusy = false;
             });
         }
