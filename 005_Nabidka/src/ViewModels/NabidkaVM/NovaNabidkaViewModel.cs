@@ -3,7 +3,6 @@ using Nabidka.Commands;
 using Nabidka.DialogWindows;
 using KompetencniMatice.DialogWindows;
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
@@ -506,6 +505,7 @@ namespace Nabidka.ViewModels.NabidkaVM
                 IsBusy = true;
                 bool jeNum = false;
                 string selectPodminka = "SELECT id, osCislo, jmeno, prijmeni, stredisko, smenovyModel, pozice, pohlavi, idUseku FROM Zamestnanec WHERE id > 0";
+                string hledany = jmeno != null ? jmeno.Replace("'", "''") : null;
                 if (jmeno != null)
                 {
                     for (int i = 0; i < jmeno.Length; i++)
@@ -516,27 +516,24 @@ namespace Nabidka.ViewModels.NabidkaVM
                         }
                     }
                 }
-                // The typed text filters the returned rows, it does not go into the SQL text
-                IEnumerable<Zamestnanec> seznam = Zamestnanec.HledejZam(selectPodminka);
                 //osCislo je num, podle nej znackuj
                 if (jeNum)
                 {
-                    seznam = seznam.Where(d => d.osCislo.StartsWith(jmeno, StringComparison.CurrentCultureIgnoreCase));
+                    selectPodminka += " AND osCislo LIKE '" + hledany + "%'";
                 }
-                else if (jmeno != null)
+                else if (hledany != null)
                 {
-                    if (!jmeno.Contains(" "))
+                    if (!hledany.Contains(" "))
                     {
-                        seznam = seznam.Where(d => d.prijmeni.StartsWith(jmeno, StringComparison.CurrentCultureIgnoreCase));
+                        selectPodminka += " AND prijmeni LIKE '" + hledany + "%'";
                     }
                     else
                     {
-                        seznam = seznam.Where(d => d.prijmeni.Equals(jmeno.Split(' ')[0], StringComparison.CurrentCultureIgnoreCase)
-                                                && d.jmeno.StartsWith(jmeno.Split(' ')[1], StringComparison.CurrentCultureIgnoreCase));
+                        selectPodminka += " AND prijmeni LIKE '" + hledany.Split(' ')[0] + "' AND jmeno LIKE '" + hledany.Split(' ')[1] + "%'";
                     }
 
                 }
-                SeznamZamProVybrani = new ObservableCollection<Zamestnanec>(seznam);
+                SeznamZamProVybrani = Zamestnanec.HledejZam(selectPodminka);
                 IsBusy = false;
             });
         }
@@ -564,9 +561,11 @@ namespace Nabidka.ViewModels.NabidkaVM
             {
                 IsBusy = true;
                 string selectPodminka = "SELECT id, jmeno, oddeleni, stredisko, usek, klapka, mobil, email, pozice, smenovyModel, zavod, hala, vchod, mistoVyzvednuti, uzivatel FROM Inzerat_KontaktniOsoba WHERE id > 0";
-                // The typed name filters the returned rows, it does not go into the SQL text
-                SeznamKontaktuProVybrani = new ObservableCollection<KontaktniOsoba>(KontaktniOsoba.HledejKontakt(selectPodminka)
-                    .Where(d => jmeno == null || d.jmeno.StartsWith(jmeno, StringComparison.CurrentCultureIgnoreCase)));
+                if(jmeno != null)
+                {
+                    selectPodminka += " AND jmeno LIKE '"+ jmeno.Replace("'", "''") +"%'";
+                }
+                SeznamKontaktuProVybrani = KontaktniOsoba.HledejKontakt(selectPodminka);
                 IsBusy = false;
             });
         }

@@ -472,11 +472,14 @@ namespace Nabidka.ViewModels.PoptavkaVM
             Task.Run(() =>
             {
                 IsBusy = true;
-                // Hledání kontaktu v místě uživatele (úsek zadávajícího)
-                string dopSql = $"SELECT id, jmeno, oddeleni, stredisko, usek, klapka, mobil, email, pozice, smenovyModel, zavod, hala, vchod, mistoVyzvednuti, uzivatel FROM Inzerat_KontaktniOsoba WHERE idUseku = {NovyInzerat.zadavajici.idUseku.ToString()}";
-                // Pokud je vyplněno jméno, filtruje vrácené kontakty (do SQL textu nejde)
-                SeznamKontaktuProVybrani = new ObservableCollection<KontaktniOsoba>(KontaktniOsoba.HledejKontakt(dopSql)
-                    .Where(d => jmeno == null || d.jmeno.StartsWith(jmeno, StringComparison.CurrentCultureIgnoreCase)));
+                // Hledání kontaktu v místě uživatele
+                string dopSql = $"SELECT id, jmeno, oddeleni, stredisko, usek, klapka, mobil, email, pozice, smenovyModel, zavod, hala, vchod, mistoVyzvednuti, uzivatel FROM Inzerat_KontaktniOsoba WHERE id = {NovyInzerat.zadavajici.idUseku.ToString()}";
+                // Pokud je vyplněno jméno, přidá se do dopřesňujícího dotazu
+                if (jmeno != null)
+                {
+                    dopSql += $" AND jmeno LIKE '{jmeno.Replace("'", "''") + "%"}'";
+                }
+                SeznamKontaktuProVybrani = KontaktniOsoba.HledejKontakt(dopSql);
                 IsBusy = false;
             });
         }
