@@ -281,18 +281,12 @@ INSERT INTO Matice_Trida (id, nazev, dlouhyNazev) VALUES (2, N'del',  N'Třída 
 -- every new production area idTypu = 1, so id 1 must exist. Add more as needed.
 INSERT INTO Matice_TypVyroby (id, nazev) VALUES (1, N'Výroba');
 
--- Permissions (role 1 = administrator) for the logins the code uses for its own user.
+-- Permissions (role 1 = administrator) for the login the code uses for its own user.
 -- Needed by Usek.SelectUsekyPodleNT (eTraining), called by the dashboard
 -- (003_Alsadex MainWindowViewModel) for 'usr01ab', the user ActiveDirectory.VyhledejUzivatelePodleNT
 -- returns when the directory cannot be reached. Without it the dashboard lists no department.
 INSERT INTO Opravneni (nt, jmeno, prijmeni, oddeleni, email, role, idUseku)
 VALUES (N'usr01ab', N'Jan', N'Novák', N'ABC/IT', N'j.novak@corp.example', 1, 1);
--- Needed by eTraining Opravneni.SelectUzivatelePodleNT (WHERE nt = 'xuser01').
-INSERT INTO Opravneni (nt, jmeno, prijmeni, oddeleni, email, role, idUseku)
-VALUES (N'xuser01', N'Jan', N'Novák', N'ABC/IT', N'j.novak@corp.example', 1, 1);
--- Needed by KompetencniMatice Opravneni.SelectUzivatelePodleNT (WHERE nt = 'abc1de').
-INSERT INTO Opravneni (nt, jmeno, prijmeni, oddeleni, email, role, idUseku)
-VALUES (N'abc1de', N'Jan', N'Novák', N'ABC/IT', N'j.novak@corp.example', 1, 1);
 
 -- Contact persons of the same user.
 -- 'usr01ab': the dashboard's fallback user; MainWindowViewModel counts "my notices" with

@@ -36,11 +36,13 @@ namespace Alsadex
 
         /// <summary>
         /// A department must be selected in lvCheckList. Its id is written to the module's own
-        /// settings before NactiData runs, so it is already in place when the module loads.
+        /// settings before NactiData runs, so it is already in place when the module loads. The competence
+        /// matrix writes it to eTraining's too, whose checklist a new employee's first questions come from.
         /// </summary>
         private void btnKompetencniMatice_Click(object sender, RoutedEventArgs e)
         {
             KompetencniMatice.Properties.Settings.Default.idUseku = (lvCheckList.SelectedItem as Usek).id;
+            eTraining.Properties.Settings.Default.idUseku = (lvCheckList.SelectedItem as Usek).id;
 
             maticeDatacontext.NactiData();           
             this.KompetencniMaticeWindow.Visibility = System.Windows.Visibility.Visible;

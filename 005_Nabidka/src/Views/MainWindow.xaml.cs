@@ -14,6 +14,8 @@ namespace Nabidka.Views
         {
             InitializeComponent();
             this.DataContext = nabidkaDatacontext;
+            // No dashboard to go back to here: Zpět would only leave an empty window.
+            view.btnZpet.Visibility = Visibility.Collapsed;
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
