@@ -33,7 +33,7 @@ namespace Alsadex.Tests
         }
 
         [Fact]
-        public void ZpetVraciSeznamBezZmeny()
+        public void ZpetNactiSeznamZnovu()
         {
             var (host, stranka, zadani) = OtevritNovehoZam();
 
@@ -41,6 +41,9 @@ namespace Alsadex.Tests
 
             Assert.Same(stranka, host.CurrentPageViewModel);
             Assert.Empty(stranka.SeznamZam);
+            // The form may have changed a listed employee, so the page loads its list again
+            // (NactiData sets IsBusy before SelectZam, which can't run here).
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => stranka.IsBusy, 30000));
         }
 
         [Theory]

@@ -12,7 +12,6 @@ namespace eTraining.ViewModels
         #region fields
         private IPageViewModel _currentPageViewModel;
         private ManazerZamViewModel _manazerZam = new ManazerZamViewModel();
-        private bool _zatmavit;
         #endregion
 
         #region properties
@@ -32,30 +31,14 @@ namespace eTraining.ViewModels
                 }
             }
         }
-
-        public bool Zatmavit
-        {
-            get
-            {
-                return _zatmavit;
-            }
-
-            set
-            {
-                if(_zatmavit != value)
-                {
-                    _zatmavit = value;
-                    OnPropertyChanged(nameof(Zatmavit));
-                }
-            }
-        }
         #endregion
 
         #region constructor
         public MainWindowViewModel()
         {
             // The pages' events are static, so the host subscribes once here.
-            ZadaniZamViewModel.Zpet += ZpetNaUvod;
+            // The edit form changes the listed employee itself, so the list is loaded again.
+            ZadaniZamViewModel.Zpet += NactiData;
             ZadaniZamViewModel.ZpetSeZam += ZpetSeZam;
             ManazerZamViewModel.OtevritStranku += stranka => CurrentPageViewModel = stranka;
             // The card may have changed the stage, so the list is loaded again.

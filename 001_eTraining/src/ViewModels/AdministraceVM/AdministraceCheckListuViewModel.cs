@@ -98,9 +98,10 @@ namespace eTraining.ViewModels.AdministraceVM
             {
                 IsBusy = true;
                 // Saved questions are updated first; the insert then gives the new ones their ids.
+                // New rows left empty are not saved.
                 foreach (CheckList otazka in SeznamOtazek.Where(d => d.id != 0).ToList())
                     CheckList.EditaceCheckListu(otazka);
-                CheckList.VlozitCheckList(new ObservableCollection<CheckList>(SeznamOtazek.Where(d => d.id == 0)));
+                CheckList.VlozitCheckList(new ObservableCollection<CheckList>(SeznamOtazek.Where(d => d.id == 0 && !string.IsNullOrEmpty(d.otazka))));
                 IsBusy = false;
             });
         }

@@ -388,8 +388,9 @@ namespace eTraining.ViewModels.AdministraceVM
         private void VlozitNovehoUzivatele()
         {
             EditaceUzivatele = false;
-            // 2 is the user role, as KompetencniMatice's ERole.Uzivatel gives a new user.
-            Uzivatel = new Opravneni { role = 2 };
+            // 2 is the user role, as KompetencniMatice's ERole.Uzivatel gives a new user. Oddělení is
+            // not required, and VlozitUzivatele can't send a null, so it starts empty.
+            Uzivatel = new Opravneni { role = 2, oddeleni = "" };
             ZobrazenyZadaniOsob = true;
         }
 
