@@ -18,7 +18,7 @@ namespace Alsadex.Tests
 
             administrace.ZavriAdministraci();
 
-            Assert.IsType<ManazerZamViewModel>(host.CurrentPageViewModel);
+            Assert.True(KompetencniMaticeZamTests.NactiSeZnovu(Assert.IsType<ManazerZamViewModel>(host.CurrentPageViewModel)));
         }
     }
 }

@@ -28,6 +28,19 @@ namespace Alsadex.Tests
             Assert.True(druha.zobrazit);
         }
 
+        // The host's start page, not loaded yet.
+        internal static ManazerZamViewModel Uvod(MainWindowViewModel host)
+        {
+            return (ManazerZamViewModel)typeof(MainWindowViewModel).GetField("_manazerZam", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host);
+        }
+
+        // The page has changed what the start page shows, so the host loads it again: NactiData
+        // sets IsBusy before its first model call, which can't run here.
+        internal static bool NactiSeZnovu(ManazerZamViewModel manazer)
+        {
+            return System.Threading.SpinWait.SpinUntil(() => manazer.IsBusy, 30000);
+        }
+
         [Fact]
         public void NovyZamSeVraciDoSeznamuUvodniStranky()
         {
@@ -36,6 +49,7 @@ namespace Alsadex.Tests
             ManazerZamViewModel manazer = (ManazerZamViewModel)host.CurrentPageViewModel;
             // What SelectZam would have loaded.
             manazer.SeznamZam = new ObservableCollection<Zamestnanec>();
+            KompetencniMatice.Properties.Settings.Default.idUseku = 3;
             manazer.NovyZamCommand.Execute(null);
             ZadaniZamViewModel zadani = Assert.IsType<ZadaniZamViewModel>(host.CurrentPageViewModel);
 
@@ -45,6 +59,7 @@ namespace Alsadex.Tests
             zpetSeZam.GetInvocationList().Single(d => d.Target == host).DynamicInvoke(zadani.Zam);
 
             Assert.Same(zadani.Zam, Assert.Single(manazer.SeznamZam));
+            Assert.Equal(3, zadani.Zam.idUseku);
             Assert.Same(manazer, host.CurrentPageViewModel);
         }
     
@@ -52,8 +67,7 @@ namespace Alsadex.Tests
         public void DetailSeVraciNaUvodniStranku()
         {
             MainWindowViewModel host = new MainWindowViewModel();
-            host.NactiData();
-            ManazerZamViewModel manazer = (ManazerZamViewModel)host.CurrentPageViewModel;
+            ManazerZamViewModel manazer = Uvod(host);
             manazer.VybranyZam = new Zamestnanec { id = 7 };
             manazer.ZobrazitDetailCommand.Execute(null);
             DetailViewModel detail = Assert.IsType<DetailViewModel>(host.CurrentPageViewModel);
@@ -61,14 +75,14 @@ namespace Alsadex.Tests
             detail.ZpetNaUvodCommand.Execute(null);
 
             Assert.Same(manazer, host.CurrentPageViewModel);
+            Assert.True(NactiSeZnovu(manazer));
         }
     
         [Fact]
         public void DetailZamSeVraciNaUvodniStranku()
         {
             MainWindowViewModel host = new MainWindowViewModel();
-            host.NactiData();
-            ManazerZamViewModel manazer = (ManazerZamViewModel)host.CurrentPageViewModel;
+            ManazerZamViewModel manazer = Uvod(host);
             manazer.VybranyZam = new Zamestnanec { id = 7 };
             manazer.ZobrazitDetailZamCommand.Execute(null);
             DetailZamViewModel detail = Assert.IsType<DetailZamViewModel>(host.CurrentPageViewModel);
@@ -76,6 +90,7 @@ namespace Alsadex.Tests
             detail.ZpetNaUvodCommand.Execute(null);
 
             Assert.Same(manazer, host.CurrentPageViewModel);
+            Assert.True(NactiSeZnovu(manazer));
         }
     
         [Fact]

@@ -1,4 +1,5 @@
 using KompetencniMatice.Models;
+using KompetencniMatice.Properties;
 using KompetencniMatice.ViewModels.AdministraceVM;
 using KompetencniMatice.ViewModels.ZamVM;
 
@@ -38,11 +39,13 @@ namespace KompetencniMatice.ViewModels
         public MainWindowViewModel()
         {
             // The pages' events are static, so the host subscribes once here.
-            ZadaniZamViewModel.Zpet += ZpetNaUvod;
+            // Each of these pages changes what the start page shows (the edit form the listed
+            // employee itself), so the start page is loaded again on return.
+            ZadaniZamViewModel.Zpet += NactiData;
             ZadaniZamViewModel.ZpetSeZam += ZpetSeZam;
-            DetailViewModel.Zpet += ZpetNaUvod;
-            DetailZamViewModel.Zpet += ZpetNaUvod;
-            AdministraceControlViewModel.Zpet += ZpetNaUvod;
+            DetailViewModel.Zpet += NactiData;
+            DetailZamViewModel.Zpet += NactiData;
+            AdministraceControlViewModel.Zpet += NactiData;
             AdministraceControlViewModel.Zatmavit += ZmenaZatmaveni;
             _manazerZam.ZobrazitStranku += ZobrazitStranku;
         }
@@ -61,13 +64,10 @@ namespace KompetencniMatice.ViewModels
             CurrentPageViewModel = stranka;
         }
 
-        private void ZpetNaUvod()
-        {
-            CurrentPageViewModel = _manazerZam;
-        }
-
         private void ZpetSeZam(Zamestnanec zam)
         {
+            // VlozitZamestnance gives the new employee only his id; he belongs to this department.
+            zam.idUseku = Settings.Default.idUseku;
             _manazerZam.SeznamZam.Add(zam);
             CurrentPageViewModel = _manazerZam;
         }

@@ -117,6 +117,24 @@ namespace Nabidka.ViewModels.AdministraceVM
             }
         }
 
+        /// <summary>
+        /// An existing contact is being edited; its uzivatel is the key UlozitKontaktniOsobu saves by,
+        /// so the view shows it read-only.
+        /// </summary>
+        private bool _editace = false;
+        public bool Editace
+        {
+            get { return _editace; }
+            set
+            {
+                if (_editace != value)
+                {
+                    _editace = value;
+                    OnPropertyChanged("Editace");
+                }
+            }
+        }
+
         private string _nazev;
         public string Nazev
         {
@@ -152,10 +170,9 @@ namespace Nabidka.ViewModels.AdministraceVM
             });
         }
 
-        private bool editace = false;
         private void PridatKontakt()
         {
-            editace = false;
+            Editace = false;
             Nazev = "Nová kontaktní osoba";
             // UlozitKontaktniOsobu needs every text non-null (a null leaves its parameter without
             // a value), so the fields the user leaves empty are empty strings.
@@ -166,7 +183,7 @@ namespace Nabidka.ViewModels.AdministraceVM
 
         private void EditovatKontakt()
         {
-            editace = true;
+            Editace = true;
             Nazev = "Editace kontaktní osoby";
             NovyKontakt = new KontaktniOsoba(VybranyKontakt);
             ZobrazeniNovehoKontaktu = true;
@@ -182,7 +199,7 @@ namespace Nabidka.ViewModels.AdministraceVM
                 NovyKontakt.nazevUseku = SeznamUseku.FirstOrDefault(u => u.id == NovyKontakt.idUseku)?.nazev;
                 Application.Current.Dispatcher.Invoke(() =>
                 {
-                    if (!editace)
+                    if (!Editace)
                     {
                         NovyKontakt.id = id;
                         SeznamKontaktu.Add(NovyKontakt);

@@ -197,7 +197,8 @@ namespace Nabidka.ViewModels.NabidkaVM
         }
 
         /// <summary>
-        /// The window edits the chosen notice itself, so the board shows the saved values.
+        /// The window edits the chosen notice itself, so the board is loaded again when it closes:
+        /// an edit closed without saving must not stay on it.
         /// </summary>
         void UpravitInzerat()
         {
@@ -205,6 +206,7 @@ namespace Nabidka.ViewModels.NabidkaVM
                 OtevritOkno(new NovaNabidkaWindow(), new NovaNabidkaViewModel(VybranyInzerat));
             else if (VybranyInzerat != null)
                 OtevritOkno(new NovaPoptavkaWindow(), new NovaPoptavkaViewModel(VybranyInzerat));
+            NactiData();
         }
 
         /// <summary>

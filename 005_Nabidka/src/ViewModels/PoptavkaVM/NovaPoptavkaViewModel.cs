@@ -473,7 +473,7 @@ namespace Nabidka.ViewModels.PoptavkaVM
             {
                 IsBusy = true;
                 // Hledání kontaktu v místě uživatele
-                string dopSql = $"SELECT id, jmeno, oddeleni, stredisko, usek, klapka, mobil, email, pozice, smenovyModel, zavod, hala, vchod, mistoVyzvednuti, uzivatel FROM Inzerat_KontaktniOsoba WHERE id = {NovyInzerat.zadavajici.idUseku.ToString()}";
+                string dopSql = $"SELECT id, jmeno, oddeleni, stredisko, usek, klapka, mobil, email, pozice, smenovyModel, zavod, hala, vchod, mistoVyzvednuti, uzivatel FROM Inzerat_KontaktniOsoba WHERE idUseku = {NovyInzerat.zadavajici.idUseku.ToString()}";
                 // Pokud je vyplněno jméno, přidá se do dopřesňujícího dotazu
                 if (jmeno != null)
                 {
