@@ -35,12 +35,14 @@ namespace Alsadex
         }
 
         /// <summary>
-        /// A department must be selected in lvCheckList. Its id is written to the module's own
-        /// settings before NactiData runs, so it is already in place when the module loads. The competence
+        /// Nothing happens while no department is selected in lvCheckList. The selected one's id is
+        /// written to the module's own settings before NactiData runs, so it is already in place
+        /// when the module loads. The competence
         /// matrix writes it to eTraining's too, whose checklist a new employee's first questions come from.
         /// </summary>
         private void btnKompetencniMatice_Click(object sender, RoutedEventArgs e)
         {
+            if (lvCheckList.SelectedItem == null) return;
             KompetencniMatice.Properties.Settings.Default.idUseku = (lvCheckList.SelectedItem as Usek).id;
             eTraining.Properties.Settings.Default.idUseku = (lvCheckList.SelectedItem as Usek).id;
 
@@ -53,6 +55,7 @@ namespace Alsadex
 
         private void btnTraining_Click(object sender, RoutedEventArgs e)
         {
+            if (lvCheckList.SelectedItem == null) return;
             eTraining.Properties.Settings.Default.idUseku = (lvCheckList.SelectedItem as Usek).id;
 
             eTrainingDatacontext.NactiData();       

@@ -1,4 +1,7 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Alsadex.Models;
+using Alsadex.ViewModels;
 using Xunit;
 
 namespace Alsadex.Tests
@@ -24,6 +27,19 @@ namespace Alsadex.Tests
 
             Assert.Equal(0, report.procentoZaskolovanych);
             Assert.Equal(0, report.procentoZapujenych);
+        }
+
+        [Fact]
+        public void ZmenaUsekuBezVybranehoUsekuNicNemeni()
+        {
+            // The constructor signs the user in from the directory, which isn't here, so the view
+            // model is made without it; a user without departments has no AktivniUsek.
+            MainWindowViewModel vm = (MainWindowViewModel)RuntimeHelpers.GetUninitializedObject(typeof(MainWindowViewModel));
+            int ulozeny = Alsadex.Properties.Settings.Default.idUseku;
+
+            typeof(MainWindowViewModel).GetMethod("ZmenaUseku", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(vm, null);
+
+            Assert.Equal(ulozeny, Alsadex.Properties.Settings.Default.idUseku);
         }
     }
 }

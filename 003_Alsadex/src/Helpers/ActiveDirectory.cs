@@ -20,8 +20,8 @@ namespace Alsadex.Helpers
             try
             {
                 String domain = "emea.corp.example"; //Define the domain you're going to pull from AD
-                DirectoryEntry dir = new DirectoryEntry("LDAP://" + domain);
-                DirectorySearcher search = new DirectorySearcher(dir);
+                using DirectoryEntry dir = new DirectoryEntry("LDAP://" + domain);
+                using DirectorySearcher search = new DirectorySearcher(dir);
 
                 // The name is escaped so that '*', parentheses, backslash or NUL in it match
                 // literally instead of acting as filter syntax.

@@ -142,7 +142,8 @@ namespace Alsadex.ViewModels
         private void ZmenaUseku()
         {
             // Saved so the next start reopens on this department, as the constructor picks it up
-            // from settings.
+            // from settings. With no department selected there is nothing to save.
+            if (AktivniUsek == null) return;
             Properties.Settings.Default.idUseku = AktivniUsek.id;
             Properties.Settings.Default.Save();
 
@@ -199,10 +200,11 @@ namespace Alsadex.ViewModels
 
         /// <summary>
         /// Each Report setter also raises the percentage notifications, so the bound values update
-        /// as the counts arrive.
+        /// as the counts arrive. Without a department (the user has none) the report stays empty.
         /// </summary>
         private void NactiReport()
         {
+            if (AktivniUsek == null) return;
             //načtení počtů
             AktReport.pocetZam = AktivniUsek.pocetZam;
             AktReport.pocetZaskolovanych = eTraining.Models.Zamestnanec.PocetOtevrenychZaskoleni(AktivniUsek.id);
