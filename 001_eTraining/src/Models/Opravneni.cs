@@ -78,7 +78,7 @@ namespace eTraining.Models
         {
             ObservableCollection<Opravneni> seznam = new ObservableCollection<Opravneni>();
 
-            string sqlStatemnet = @"SELECT * FROM Opravneni WHERE nt = 'xuser01'";
+            string sqlStatemnet = @"SELECT * FROM Opravneni WHERE nt = @nt";
 
             using (SqlConnection sqlConn = new SqlConnection(ConnectionString.connectionString))
             {
@@ -87,6 +87,8 @@ namespace eTraining.Models
                     sqlConn.Open();
 
                     SqlCommand cmd = new SqlCommand(sqlStatemnet, sqlConn);
+
+                    cmd.Parameters.AddWithValue("@nt", Environment.UserName.ToLower());
 
                     SqlDataReader sqlReader = cmd.ExecuteReader();
 
@@ -122,13 +124,8 @@ namespace eTraining.Models
 
         public static Opravneni SelectOpravneniPodleUseku()
         {
-            string ntUzivatele = "xuser01";
+            string ntUzivatele = Environment.UserName.ToLower();
             Opravneni uzivatel = new Opravneni();
-
-            if (ntUzivatele == "xuser01") {
-                uzivatel.nt = ntUzivatele; uzivatel.role = 1;
-                return uzivatel;
-            }
 
             string sqlStatemnet = @"SELECT * FROM Opravneni WHERE nt = @nt AND idUseku = " + Settings.Default.idUseku.ToString();
 
