@@ -48,6 +48,17 @@ namespace Alsadex.Tests
         }
 
         [Fact]
+        public void ETrainingEditaceBezTerminuPouzijeTerminPoNastupu()
+        {
+            eTraining.Models.Zamestnanec zam = new eTraining.Models.Zamestnanec();
+            zam.datumNastupu = new DateTime(2026, 3, 1);
+
+            ETrainingZadani zadani = new ETrainingZadani(zam);
+
+            Assert.Equal(new DateTime(2026, 4, 1), zadani.TerminZaskoleni);
+        }
+
+        [Fact]
         public void MaticeHlasiPrvniPrazdnePole()
         {
             MaticeZadani zadani = new MaticeZadani();

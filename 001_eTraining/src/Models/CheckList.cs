@@ -94,7 +94,7 @@ namespace eTraining.Models
                             SqlCommand cmd = new SqlCommand(sql, conn);
                             cmd.Parameters.Clear();
                             cmd.Parameters.AddWithValue("@id", chL.id);
-                            cmd.Parameters.AddWithValue("@otazka", chL.otazka);
+                            cmd.Parameters.AddWithValue("@otazka", (object)chL.otazka ?? DBNull.Value);
                             cmd.Parameters.AddWithValue("@aktivni", chL.aktivni);
                             cmd.Parameters.AddWithValue("@zalozka", chL.zalozka);
                             cmd.Parameters.AddWithValue("@datumZadani", chL.datumZadani);

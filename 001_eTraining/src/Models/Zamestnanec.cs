@@ -522,16 +522,14 @@ namespace eTraining.Models
                             }
                             else
                             {
-                                // Unlike SelectZam, this compares against DateTime.Now including
-                                // the time of day. A deadline stored at midnight therefore counts
-                                // as passed from the start of that day, giving status 3 on the
-                                // deadline date itself.
-                                z.pocetDniZaskoleni = (DateTime.Now - z.datumNastupu).Days;
-                                if (z.pocetDniZaskoleni < 0 && DateTime.Now <= z.terminZaskoleni)
+                                // As in SelectZam, today's date is compared without the time of
+                                // day, so the deadline day itself still counts as in time.
+                                z.pocetDniZaskoleni = (DateTime.Now.Date - z.datumNastupu).Days;
+                                if (z.pocetDniZaskoleni < 0 && DateTime.Now.Date <= z.terminZaskoleni)
                                     z.pocetDniZaskoleni = 0;
-                                if (z.pocetDniZaskoleni < 15 && DateTime.Now <= z.terminZaskoleni)
+                                if (z.pocetDniZaskoleni < 15 && DateTime.Now.Date <= z.terminZaskoleni)
                                     z.verzeZaskoleni = 1;
-                                else if (z.pocetDniZaskoleni >= 15 && DateTime.Now <= z.terminZaskoleni)
+                                else if (z.pocetDniZaskoleni >= 15 && DateTime.Now.Date <= z.terminZaskoleni)
                                     z.verzeZaskoleni = 2;
                                 else
                                     z.verzeZaskoleni = 3;
@@ -601,9 +599,13 @@ namespace eTraining.Models
                     // because that row is keyed by this id.
                     zamestnanec.id = id;
                     // This runs on its own connection and catches its own errors. If it fails, the
-                    // employee row stays and the non-zero id is still returned, and SelectZam will
-                    // not list the employee until a Zaskoleni row exists.
-                    VlozitZaskoleniZamestnance(zamestnanec);
+                    // employee row is removed again and 0 is returned, since SelectZam lists no
+                    // employee without a Zaskoleni row.
+                    if (!VlozitZaskoleniZamestnance(zamestnanec))
+                    {
+                        SmazatZamestnance(id);
+                        id = 0;
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -616,8 +618,10 @@ namespace eTraining.Models
 
 
         //Vloží do databáze záznam o novém zaškolení zaměstnance
-        public static void VlozitZaskoleniZamestnance(Zamestnanec zamestnanec)
+        public static bool VlozitZaskoleniZamestnance(Zamestnanec zamestnanec)
         {
+            bool vlozeno = true;
+
             // Both id and idZam take the employee's id, so each employee has exactly one training
             // row and no identity is generated. ExecuteNonQuery discards the trailing SELECT.
             var sqlStr = "INSERT INTO Zaskoleni (id, idZam, uzavreno, terminZaskoleni) VALUES (@id, @idZam, @uzavreno, @terminZaskoleni) SELECT SCOPE_IDENTITY();";
@@ -632,16 +636,18 @@ namespace eTraining.Models
                     command.Parameters.AddWithValue("@idZam", zamestnanec.id);
                     // A new training always starts open, with no close date and no note.
                     command.Parameters.AddWithValue("@uzavreno", false);
-                    command.Parameters.AddWithValue("@terminZaskoleni", zamestnanec.terminZaskoleni);
+                    command.Parameters.AddWithValue("@terminZaskoleni", (object)zamestnanec.terminZaskoleni ?? DBNull.Value);
                     command.ExecuteNonQuery();
                     command.Dispose();
                 }
                 catch (Exception ex)
                 {
+                    vlozeno = false;
                     MessageBox.Show(ex.Message, "Problém s připojením");
                 }
                 finally { connection.Close(); }
             }
+            return vlozeno;
         }
 
 
@@ -715,9 +721,8 @@ namespace eTraining.Models
                     command1.Parameters.AddWithValue("@pozice", zamestnanec.pozice);
                     command1.ExecuteNonQuery();
                     command1.Dispose();
-                    // The nested update catches its own errors, so a failure there still leaves
-                    // this method returning true.
-                    EditaceZaskoleniZamestnanece(zamestnanec);
+                    // The nested update catches its own errors and reports them as false.
+                    editovano = EditaceZaskoleniZamestnanece(zamestnanec);
                 }
                 catch (Exception ex)
                 {
@@ -730,8 +735,10 @@ namespace eTraining.Models
         }
 
 
-        public static void EditaceZaskoleniZamestnanece(Zamestnanec zamestnanec)
+        public static bool EditaceZaskoleniZamestnanece(Zamestnanec zamestnanec)
         {
+            bool editovano = true;
+
             // Writes the same columns as UpdateTerminZaskoleni.
             var sqlStr = "UPDATE Zaskoleni SET terminZaskoleni=@terminZaskoleni, poznamka=@poznamka WHERE idZam = " + zamestnanec.id.ToString();
 
@@ -741,7 +748,7 @@ namespace eTraining.Models
                 {
                     connection.Open();
                     SqlCommand command = new SqlCommand(sqlStr, connection);
-                    command.Parameters.AddWithValue("@terminZaskoleni", zamestnanec.terminZaskoleni);
+                    command.Parameters.AddWithValue("@terminZaskoleni", (object)zamestnanec.terminZaskoleni ?? DBNull.Value);
                     if (zamestnanec.poznamka != null) command.Parameters.AddWithValue("@poznamka", zamestnanec.poznamka);
                     else command.Parameters.AddWithValue("@poznamka", DBNull.Value);
                     command.ExecuteNonQuery();
@@ -749,10 +756,12 @@ namespace eTraining.Models
                 }
                 catch (Exception ex)
                 {
+                    editovano = false;
                     MessageBox.Show(ex.Message, "Problém s připojením");
                 }
                 finally { connection.Close(); }
             }
+            return editovano;
         }
 
         //Uzavře aktuální záznam o zaškolení zaměstnance
@@ -806,7 +815,7 @@ namespace eTraining.Models
                 {
                     connection.Open();
                     SqlCommand command = new SqlCommand(sqlStr, connection);
-                    command.Parameters.AddWithValue("@terminZaskoleni", zamestnanec.terminZaskoleni);
+                    command.Parameters.AddWithValue("@terminZaskoleni", (object)zamestnanec.terminZaskoleni ?? DBNull.Value);
                     if (zamestnanec.poznamka != null) command.Parameters.AddWithValue("@poznamka", zamestnanec.poznamka);
                     else command.Parameters.AddWithValue("@poznamka", DBNull.Value);
                     command.ExecuteNonQuery();
@@ -887,7 +896,7 @@ namespace eTraining.Models
         {
             bool posunuto = true;
 
-            // Unlike the edit methods, the note is passed as is, with no NULL substitution.
+            // A null note or deadline is written as NULL, as in the edit methods.
             var sqlStr = "UPDATE Zaskoleni SET poznamka=@poznamka, terminZaskoleni=@terminZaskoleni WHERE idZam = " + zamestnanec.id.ToString();
 
             using (SqlConnection connection = new SqlConnection(ConnectionString.connectionString))
@@ -896,8 +905,8 @@ namespace eTraining.Models
                 {
                     connection.Open();
                     SqlCommand command = new SqlCommand(sqlStr, connection);
-                    command.Parameters.AddWithValue("@poznamka", zamestnanec.poznamka);
-                    command.Parameters.AddWithValue("@terminZaskoleni", zamestnanec.terminZaskoleni);
+                    command.Parameters.AddWithValue("@poznamka", (object)zamestnanec.poznamka ?? DBNull.Value);
+                    command.Parameters.AddWithValue("@terminZaskoleni", (object)zamestnanec.terminZaskoleni ?? DBNull.Value);
                     command.ExecuteNonQuery();
                     command.Dispose();
                 }

@@ -231,8 +231,8 @@ namespace eTraining.ViewModels.ZamVM
             Zam = zamestnanec;
             DatumNastupu = zamestnanec.datumNastupu;
             // Set after DatumNastupu so the stored deadline replaces the 31‑day value the setter
-            // derived. Value throws if the record has no deadline.
-            TerminZaskoleni = zamestnanec.terminZaskoleni.Value;
+            // derived. A record with no deadline keeps the derived value.
+            TerminZaskoleni = zamestnanec.terminZaskoleni ?? TerminZaskoleni;
 
             NactiDataProCB();
 
@@ -324,11 +324,12 @@ namespace eTraining.ViewModels.ZamVM
                 #region vypocitani zaskoleni
                 // Runs after ZavriZadani or ZavriZadaniSeZam has already raised the navigation
                 // event, so the deadline and stage are recomputed on the Zam object the listeners
-                // received. It also runs when saving failed.
-                Zam.terminZaskoleni = Zam.datumNastupu.AddDays(31);
+                // received; the deadline is the one typed in the form. It also runs when saving
+                // failed.
+                Zam.terminZaskoleni = TerminZaskoleni;
                 // Days elapsed since the start date, counted from today's date at midnight.
                 // Example: start on the 1st and today the 20th gives 19, which is stage 2.
-                Zam.pocetDniZaskoleni = (DateTime.Now.Date - Zam.datumNastupu).Days;
+                Zam.pocetDniZaskoleni = (DateTime.Now.Date - Zam.datumNastupu.Date).Days;
                 // A start date in the future would give a negative count, so it is held at 0 and
                 // the employee stays in stage 1.
                 if (Zam.pocetDniZaskoleni < 0)
