@@ -161,19 +161,20 @@ namespace KompetencniMatice.Models
         }
 
         /// <summary>
-        /// Same row mapping as SelectUzivatele, but filtered by a fixed nt value written into the
-        /// query rather than by idUseku.
+        /// Same row mapping as SelectUzivatele, but filtered by the Windows login running the
+        /// program (lower case) rather than by idUseku.
         /// </summary>
         public static ObservableCollection<Opravneni> SelectUzivatelePodleNT()
         {
             ObservableCollection<Opravneni> seznam = new ObservableCollection<Opravneni>();
-            string sqlString = @"SELECT * FROM Opravneni WHERE nt = 'abc1de'";
+            string sqlString = @"SELECT * FROM Opravneni WHERE nt = @nt";
             using (SqlConnection konekt = new SqlConnection(ConnectionString.connectionString))
             {
                 try
                 {
                     konekt.Open();
                     SqlCommand sqlCmd = new SqlCommand(sqlString, konekt);
+                    sqlCmd.Parameters.AddWithValue("@nt", Environment.UserName.ToLower());
                     SqlDataReader cteni = sqlCmd.ExecuteReader();
                     while (cteni.Read())
                     {
