@@ -936,7 +936,7 @@ namespace KompetencniMatice.Models
             // to the responder's usek, and the notice gets the responder, status 2 and the same
             // usek.
             string sqlStr = "UPDATE Zamestnanec SET idZapujcenehoUseku=@idZapujcenehoUseku WHERE id = " + inzerat.zamestnanec.id + "; " +//přiřadí vypůjčený útvar zaměstnanci
-                            "UPDATE Inzerat_Inzerat SET idReagujiciho=@idReagujiciho, status=2, idZapujcenehoUseku=@idZapUseku, ntReagujiciho='user01' WHERE id = " + inzerat.id;//Do nabidky podáte SOUHLAS, a následně do DB ukládá...
+                            "UPDATE Inzerat_Inzerat SET idReagujiciho=@idReagujiciho, status=2, idZapujcenehoUseku=@idZapUseku, ntReagujiciho=@ntReagujiciho WHERE id = " + inzerat.id;//Do nabidky podáte SOUHLAS, a následně do DB ukládá...
 
             using (SqlConnection connection = new SqlConnection(ConnectionString.connectionString))
             {
@@ -950,6 +950,7 @@ namespace KompetencniMatice.Models
                     cmd.Parameters.AddWithValue("@idZapujcenehoUseku", inzerat.reagujici.idUseku);
                     cmd.Parameters.AddWithValue("@idReagujiciho", inzerat.reagujici.id);
                     cmd.Parameters.AddWithValue("@idZapUseku", inzerat.reagujici.idUseku);
+                    cmd.Parameters.AddWithValue("@ntReagujiciho", inzerat.reagujici.uzivatel);
 
                     cmd.ExecuteNonQuery();
 

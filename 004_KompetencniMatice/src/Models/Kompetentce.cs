@@ -103,8 +103,8 @@ namespace KompetencniMatice.Models
             string selectString = "SELECT a.id, a.idOblasti, a.nazev, c.hodnoceni, c.idTridy " +
                                     "FROM Matice_Pracoviste AS a  " +
                                         "JOIN Matice_OblastVyroby AS b ON a.idOblasti = b.id " +
-                                        "LEFT JOIN Matice_Kompetence AS c ON c.idPracoviste = a.id " +
-                                    "WHERE idUseku = " + idUseku + " AND c.idZam = " + idZam;
+                                        "LEFT JOIN Matice_Kompetence AS c ON (c.idPracoviste = a.id AND c.idZam = " + idZam + ") " +
+                                    "WHERE idUseku = " + idUseku;
 
             using (SqlConnection connection = new SqlConnection(ConnectionString.connectionString))
             using (SqlCommand command = new SqlCommand(selectString, connection))
@@ -316,10 +316,10 @@ namespace KompetencniMatice.Models
 
                             temp.kompetence.idPracoviste = temp.id;
                             temp.kompetence.idZam = idZam;
-                            // Only the class flag is forced here. The rating flag is armed by the
-                            // first non-null rating above, so after a null row the first rating
-                            // change only arms it.
+                            // Armed explicitly, as in SelectKompetenceZam: after a null rating the
+                            // setter has not armed them, and the first change must be saved too.
                             temp.kompetence.ulozitTridu = true;
+                            temp.kompetence.ulozitHodnoceni = true;
 
                             result.Add(temp);
                         }

@@ -226,14 +226,11 @@ namespace KompetencniMatice.Models
                     myCommand.Parameters.AddWithValue("@idTypu", oblast.idTypu);
                     myCommand.Parameters.AddWithValue("@idUseku", Settings.Default.idUseku);
                     myCommand.Parameters.AddWithValue("@barva", oblast.barva);
-                    // For an existing id only the UPDATE branch runs and SCOPE_IDENTITY would
-                    // yield NULL, so the scalar is not read. If the id no longer exists, the batch
-                    // inserts a new row but the object keeps its old id.
-                    if (oblast.id != 0)
-                    {
-                        myCommand.ExecuteNonQuery();
-                    }
-                    else oblast.id = Convert.ToInt32(myCommand.ExecuteScalar());
+                    // For an existing id only the UPDATE branch runs and SCOPE_IDENTITY yields
+                    // NULL, so the id is kept. If the id no longer exists, the batch inserts a new
+                    // row and the object takes its id.
+                    object noveId = myCommand.ExecuteScalar();
+                    if (noveId != DBNull.Value) oblast.id = Convert.ToInt32(noveId);
                     myCommand.Dispose();
                 }
                 catch (Exception ex)

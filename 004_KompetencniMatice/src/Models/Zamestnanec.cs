@@ -700,8 +700,12 @@ namespace KompetencniMatice.Models
                 try
                 {
                     conn.Open();
-                    SqlCommand command = new SqlCommand(sqlStr, conn);
+                    // One transaction: if a delete fails, it is not committed and closing the connection
+                    // rolls back the deletes before it.
+                    SqlTransaction transakce = conn.BeginTransaction();
+                    SqlCommand command = new SqlCommand(sqlStr, conn, transakce);
                     command.ExecuteNonQuery();
+                    transakce.Commit();
                     command.Dispose();
                     isRemove = true;
                 }
