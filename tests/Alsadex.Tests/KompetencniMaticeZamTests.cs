@@ -105,5 +105,20 @@ namespace Alsadex.Tests
             detail.ZmenaUsekuNaAktualniCommand.Execute(null);
             Assert.True(detail.Editace);
         }
+
+        [Fact]
+        public void DetailZamPoChybeNacitaniNeniZaneprazdnen()
+        {
+            // Without an employee the page loads nothing until Zam is set.
+            DetailZamViewModel detail = new DetailZamViewModel(null);
+            bool nacita = false;
+            detail.PropertyChanged += (s, e) => { if (e.PropertyName == "IsBusy" && detail.IsBusy) nacita = true; };
+
+            // The load task's first model call throws here, as a failed query would.
+            detail.Zam = new Zamestnanec { id = 7 };
+
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => nacita, 30000));
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => !detail.IsBusy, 30000));
+        }
     }
 }

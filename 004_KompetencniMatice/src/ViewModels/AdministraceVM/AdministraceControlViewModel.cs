@@ -390,7 +390,7 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
         {
             TypyVyrobyProCB = TypVyroby.SelectTypyVyroby();
 
-            BarvyProCB = new List<string>() { "#b90276", "#50237f", "#005691", "#008ecf", "#00a8b0", "#78be20", " #006249", " #525f6b", "#fcaf17" };
+            BarvyProCB = new List<string>() { "#b90276", "#50237f", "#005691", "#008ecf", "#00a8b0", "#78be20", "#006249", "#525f6b", "#fcaf17" };
         }
 
         private void PridatOblastVyroby()
@@ -408,6 +408,7 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
 
         private void EditovatOblastVyroby()
         {
+            if (VybranaOblast == null) return;
             if (TypyVyrobyProCB == null) NacteniComboboxu();
 
             ZobrazeniNoveOblasti = true;
@@ -417,7 +418,7 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
             NovaOblast.idUseku = VybranaOblast.idUseku;
             NovaOblast.idTypu = VybranaOblast.idTypu;
             NovaOblast.barva = VybranaOblast.barva;
-            NovaOblast.seznamPracovist = new ObservableCollection<Pracoviste>(VybranaOblast.seznamPracovist);
+            NovaOblast.seznamPracovist = new ObservableCollection<Pracoviste>(VybranaOblast.seznamPracovist.Select(d => new Pracoviste { id = d.id, nazev = d.nazev, idOblasti = d.idOblasti }));
         }
 
         private void OdebratRadekPracoviste(Pracoviste radek)
@@ -460,6 +461,7 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
                             seznamProSmazaniPracovist = null;
                         }
                     }
+                    else probehlo = false;
 
                     if (probehlo)
                     {
@@ -486,6 +488,7 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
 
         private void SmazatOblastVyroby()
         {
+            if (VybranaOblast == null) return;
             if (OblastVyroby.SmazatOblast(VybranaOblast.id))
             {
                 Task.Run(() =>
@@ -508,6 +511,7 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
 
         private void ZavritOblastVyroby()
         {
+            seznamProSmazaniPracovist = null;
             ZobrazeniNoveOblasti = false;
         }
 
@@ -563,6 +567,7 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
 
         private void ZavritVybraniZam(Window okno)
         {
+            if (UzivatelProVybrani == null) return;
             Uzivatel.jmeno = UzivatelProVybrani.jmeno;
             Uzivatel.prijmeni = UzivatelProVybrani.prijmeni;
             Uzivatel.oddeleni = UzivatelProVybrani.oddeleni;
@@ -585,6 +590,7 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
 
         private void ZobrazitZadaniUzivatele()
         {
+            if (Uzivatel == null) return;
             EditaceUzivatele = true;
             ZobrazenyZadaniOsob = true;
         }
@@ -654,6 +660,7 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
 
         private void SmazatUzivatele()
         {
+            if (Uzivatel == null) return;
             if (Opravneni.SmazatUzivatele(Uzivatel.nt)) SeznamUzivatelu.Remove(Uzivatel);
         }
 

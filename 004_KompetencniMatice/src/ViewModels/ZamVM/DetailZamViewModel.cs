@@ -162,35 +162,41 @@ namespace KompetencniMatice.ViewModels.ZamVM
                 Task.Run(() =>
                 {
                     IsBusy = true;
-                    SeznamTridCB = Trida.SelectTridyProCB();
-
-                    SeznamUseku = Usek.SelectUsekyZam(Zam.id, (int)Settings.Default.idUseku);
-                    // Competences for all departments are loaded once here. Switching departments
-                    // later only refilters these cached lists and does not query again.
-                    seznamPracovist = Kompetentce.SelectVsechnyKompetenceZam(Zam.id, (int)Settings.Default.idUseku, SeznamUseku);
-                    // Areas are requested only for ids that occur among the employee's workplaces,
-                    // each id once.
-                    seznamOblastiVse = OblastVyroby.SelectVsechnyOblastiVyrobyZam(seznamPracovist.Select(d => d.idOblasti).Distinct());
-
-                    // The first view shows only areas of the configured department.
-                    SeznamOblasti = new ObservableCollection<OblastVyroby>(
-                        seznamOblastiVse.Where(d=>d.idUseku == (int)Settings.Default.idUseku).ToList());
-
-                    foreach (var item in SeznamOblasti)
+                    try
                     {
-                        item.seznamPracovist = new ObservableCollection<Pracoviste>(seznamPracovist.Where(d => d.idOblasti == item.id).ToList());
-                    }
+                        SeznamTridCB = Trida.SelectTridyProCB();
 
-                    // Distinct on the anonymous type compares idUseku and nazevUseku by value. If
-                    // the areas of the department carry several names, the last one wins. If no
-                    // area matches, AktualniUsek keeps its previous value.
-                    foreach (var item in seznamOblastiVse.Where(d => d.idUseku == (int)Settings.Default.idUseku).Select(d => new { d.idUseku, d.nazevUseku }).Distinct())
+                        SeznamUseku = Usek.SelectUsekyZam(Zam.id, (int)Settings.Default.idUseku);
+                        // Competences for all departments are loaded once here. Switching departments
+                        // later only refilters these cached lists and does not query again.
+                        seznamPracovist = Kompetentce.SelectVsechnyKompetenceZam(Zam.id, (int)Settings.Default.idUseku, SeznamUseku);
+                        // Areas are requested only for ids that occur among the employee's workplaces,
+                        // each id once.
+                        seznamOblastiVse = OblastVyroby.SelectVsechnyOblastiVyrobyZam(seznamPracovist.Select(d => d.idOblasti).Distinct());
+
+                        // The first view shows only areas of the configured department.
+                        SeznamOblasti = new ObservableCollection<OblastVyroby>(
+                            seznamOblastiVse.Where(d=>d.idUseku == (int)Settings.Default.idUseku).ToList());
+
+                        foreach (var item in SeznamOblasti)
+                        {
+                            item.seznamPracovist = new ObservableCollection<Pracoviste>(seznamPracovist.Where(d => d.idOblasti == item.id).ToList());
+                        }
+
+                        // Distinct on the anonymous type compares idUseku and nazevUseku by value. If
+                        // the areas of the department carry several names, the last one wins. If no
+                        // area matches, AktualniUsek keeps its previous value.
+                        foreach (var item in seznamOblastiVse.Where(d => d.idUseku == (int)Settings.Default.idUseku).Select(d => new { d.idUseku, d.nazevUseku }).Distinct())
+                        {
+                            AktualniUsek = new Usek { id = item.idUseku, nazev = item.nazevUseku };
+                        }
+
+                        SeznamHistorie = Inzerat.SelectHistorieInzeratuZam(Zam.id);
+                    }
+                    finally
                     {
-                        AktualniUsek = new Usek { id = item.idUseku, nazev = item.nazevUseku };
+                        IsBusy = false;
                     }
-
-                    SeznamHistorie = Inzerat.SelectHistorieInzeratuZam(Zam.id);
-                    IsBusy = false;
                 });
             }
         }
@@ -206,16 +212,22 @@ namespace KompetencniMatice.ViewModels.ZamVM
             Task.Run(() =>
             {
                 IsBusy = true;
-                SeznamOblasti = new ObservableCollection<OblastVyroby>(
-                       seznamOblastiVse.Where(d => d.idUseku == (int)Settings.Default.idUseku).ToList());
-
-                foreach (var item in SeznamOblasti)
+                try
                 {
-                    // The same OblastVyroby objects are reused, so their workplace collections are
-                    // rebuilt from the cache on every switch.
-                    item.seznamPracovist = new ObservableCollection<Pracoviste>(seznamPracovist.Where(d => d.idOblasti == item.id).ToList());
+                    SeznamOblasti = new ObservableCollection<OblastVyroby>(
+                           seznamOblastiVse.Where(d => d.idUseku == (int)Settings.Default.idUseku).ToList());
+
+                    foreach (var item in SeznamOblasti)
+                    {
+                        // The same OblastVyroby objects are reused, so their workplace collections are
+                        // rebuilt from the cache on every switch.
+                        item.seznamPracovist = new ObservableCollection<Pracoviste>(seznamPracovist.Where(d => d.idOblasti == item.id).ToList());
+                    }
                 }
-                IsBusy = false;
+                finally
+                {
+                    IsBusy = false;
+                }
             });
         }
 
@@ -228,14 +240,20 @@ namespace KompetencniMatice.ViewModels.ZamVM
             Editace = false;
             Task.Run(() => {
                 IsBusy = true;
-                SeznamOblasti = new ObservableCollection<OblastVyroby>(
-                        seznamOblastiVse.Where(d => d.idUseku == idUseku).ToList());
-
-                foreach (var item in SeznamOblasti)
+                try
                 {
-                    item.seznamPracovist = new ObservableCollection<Pracoviste>(seznamPracovist.Where(d => d.idOblasti == item.id).ToList());
+                    SeznamOblasti = new ObservableCollection<OblastVyroby>(
+                            seznamOblastiVse.Where(d => d.idUseku == idUseku).ToList());
+
+                    foreach (var item in SeznamOblasti)
+                    {
+                        item.seznamPracovist = new ObservableCollection<Pracoviste>(seznamPracovist.Where(d => d.idOblasti == item.id).ToList());
+                    }
                 }
-                IsBusy = false;
+                finally
+                {
+                    IsBusy = false;
+                }
             });
 
         }

@@ -412,6 +412,7 @@ namespace KompetencniMatice.ViewModels.ZamVM
 
         private void PriraditKontakt(Window okno)
         {
+            if (KontaktProVybrani == null) return;
             if (NovyInzerat.zadavajici == null) NovyInzerat.zadavajici = new KontaktniOsoba();
 
             NovyInzerat.zadavajici.id = KontaktProVybrani.id;
