@@ -18,9 +18,9 @@ namespace KompetencniMatice.Helpers
 
             // Connection string for AD
 
-            DirectoryEntry de = new DirectoryEntry("LDAP://" + ldaphost);
+            using DirectoryEntry de = new DirectoryEntry("LDAP://" + ldaphost);
 
-            DirectorySearcher ds = new DirectorySearcher(de);
+            using DirectorySearcher ds = new DirectorySearcher(de);
             string filtr;
 
             if (userName == null)
@@ -35,13 +35,13 @@ namespace KompetencniMatice.Helpers
                 }
             if (jeCislo)
             {
-                filtr = "sAMAccountName= " + EscapeLdapFilterValue(userName) + "*";
+                filtr = "sAMAccountName=" + EscapeLdapFilterValue(userName) + "*";
             }
             else
             {
                 if (!userName.Contains(" "))
                 {
-                    filtr = filtr = "sn= " + EscapeLdapFilterValue(userName) + "*";
+                    filtr = filtr = "sn=" + EscapeLdapFilterValue(userName) + "*";
                 }
                 else
                 {
@@ -91,11 +91,11 @@ namespace KompetencniMatice.Helpers
             try
             {
                 string ldaphost = "ad.corp.example";
-                DirectoryEntry de = new DirectoryEntry("LDAP://" + ldaphost);
+                using DirectoryEntry de = new DirectoryEntry("LDAP://" + ldaphost);
 
-                DirectorySearcher ds = new DirectorySearcher(de);
+                using DirectorySearcher ds = new DirectorySearcher(de);
                 string filtr;
-                filtr = "sAMAccountName= " + EscapeLdapFilterValue(userName);
+                filtr = "sAMAccountName=" + EscapeLdapFilterValue(userName);
                 ds.Filter = filtr;
                 ds.PropertiesToLoad.AddRange(new string[] { "sn", "givenName", "sAMAccountName", "Department", "mail" });
                 using (SearchResultCollection adUsers = ds.FindAll())
@@ -124,11 +124,8 @@ namespace KompetencniMatice.Helpers
             }
             catch
             {
-                osoba.jmeno = "Jan";
-                osoba.prijmeni = "Novák";
-                osoba.nt = "usr0001";
-                osoba.oddeleni = "ODD/IT";
-                osoba.email = "j.novak@corp.example";
+                // A directory error reaches the caller instead of passing for the requested user.
+                throw;
             }
             return osoba;
         }
