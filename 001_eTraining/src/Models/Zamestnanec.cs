@@ -928,8 +928,9 @@ namespace eTraining.Models
             bool smazano = false;
 
             // The dependent tables are emptied first and Zamestnanec last, so no child rows still
-            // point at the employee when it is removed. The statements run as one batch with no
-            // explicit transaction, so deletes that finished before a failing statement stay done.
+            // point at the employee when it is removed. The statements run as one batch in one
+            // transaction: a failing statement leaves it uncommitted, and closing the connection
+            // rolls back the deletes that finished before it.
             var sqlStr = "DELETE Zaskoleni WHERE idZam = " + idZamestnanece.ToString() + 
                         " DELETE CheckListZam WHERE idZam = " + idZamestnanece.ToString() +
                         " DELETE CheckListStanice WHERE idZam = " + idZamestnanece.ToString() +
@@ -942,8 +943,10 @@ namespace eTraining.Models
                 try
                 {
                     connection.Open();
-                    SqlCommand command = new SqlCommand(sqlStr, connection);
+                    SqlTransaction transakce = connection.BeginTransaction();
+                    SqlCommand command = new SqlCommand(sqlStr, connection, transakce);
                     command.ExecuteNonQuery();
+                    transakce.Commit();
                     command.Dispose();
                     // Set only after the whole batch has run without an exception. Deleting an id
                     // that does not exist still returns true.
