@@ -80,6 +80,17 @@ namespace Alsadex.Tests
             Assert.Equal("5:30", vm.NovyInzerat.casOd);
         }
 
+        [Fact]
+        public void NovaNabidkaBezZamestnanceNeprojdeKontrolou()
+        {
+            Inzerat inzerat = Inzerat(7, 8);
+            inzerat.zamestnanec = null;
+            NovaNabidkaViewModel vm = Zadani<NovaNabidkaViewModel>(inzerat);
+
+            Assert.False((bool)Zavolej(vm, "Kontrola"));
+            Assert.Equal("Vyberte zaměstnance", vm.ChybaPopis);
+        }
+
         [Theory]
         [InlineData(4, "plus", 5)]
         [InlineData(5, "plus", 5)]
@@ -131,6 +142,16 @@ namespace Alsadex.Tests
             vm.Reagujici = new KontaktniOsoba { idUseku = usekReagujiciho };
 
             Assert.Equal(chybaReakce, vm.ChybaReakce);
+        }
+
+        [Fact]
+        public void ZrusenyReagujiciNaNabidkuNeniChybou()
+        {
+            ReakceNaNabidkuViewModel vm = new ReakceNaNabidkuViewModel(Inzerat(7, 8));
+            vm.Reagujici = new KontaktniOsoba { idUseku = 1 };
+            vm.Reagujici = null;
+
+            Assert.False(vm.ChybaReakce);
         }
 
         [Theory]

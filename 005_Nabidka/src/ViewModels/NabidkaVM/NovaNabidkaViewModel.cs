@@ -485,6 +485,11 @@ namespace Nabidka.ViewModels.NabidkaVM
                 ChybaPopis = "Datum od může být nastaveno nejméně 3 dny dopředu";
                 return false;
             }
+            else if (NovyInzerat.zamestnanec == null)
+            {
+                ChybaPopis = "Vyberte zaměstnance";
+                return false;
+            }
             else if (NovyInzerat.zadavajici.idUseku != NovyInzerat.zamestnanec.idUseku)
             {
                 ChybaPopis = "Zaměstnanec nespadá pod kontaktní osobu!";
@@ -539,6 +544,8 @@ namespace Nabidka.ViewModels.NabidkaVM
         }
         void PriraditZam(Window okno)
         {
+            if (ZamProVybrani == null)
+                return;
             if (NovyInzerat.zamestnanec == null)
                 NovyInzerat.zamestnanec = new Zamestnanec();
             NovyInzerat.zamestnanec.id = ZamProVybrani.id;
@@ -589,6 +596,8 @@ namespace Nabidka.ViewModels.NabidkaVM
 
         void PriraditKontakt(Window okno)
         {
+            if (KontaktProVybrani == null)
+                return;
             if (NovyInzerat.zadavajici == null)
                 NovyInzerat.zadavajici = new KontaktniOsoba();
             NovyInzerat.zadavajici.id = KontaktProVybrani.id;

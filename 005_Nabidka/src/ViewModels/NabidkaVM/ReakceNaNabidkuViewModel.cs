@@ -67,7 +67,7 @@ namespace Nabidka.ViewModels.NabidkaVM
 
         void KontrolaReakce()
         {
-            if (Reagujici.idUseku == vybranyInzerat.zadavajici.idUseku)
+            if (Reagujici != null && Reagujici.idUseku == vybranyInzerat.zadavajici.idUseku)
                 ChybaReakce = true; //kont. os. nelze stejnemu uzivateli
             else
                 ChybaReakce = false; //ok
