@@ -390,11 +390,27 @@ namespace Nabidka.ViewModels.PoptavkaVM
                                 casOd = NovyInzerat.casOd, casDo = NovyInzerat.casDo, duvod = NovyInzerat.duvod, zadavajici = NovyInzerat.zadavajici, typ = NovyInzerat.typ,
                                 status = NovyInzerat.status, pohlavi = NovyInzerat.pohlavi, smenovyModel = NovyInzerat.smenovyModel, pozice = NovyInzerat.pozice, dobaReakce = NovyInzerat.dobaReakce };
                             kopie.id = Inzerat.VlozitPoptavku(kopie);
+                            if (kopie.id == 0) break;
                             noveInzeraty.Add(kopie);
                         }
 
+                        // Uložené kopie jdou na nástěnku; při chybě zůstane okno otevřené se zbývajícím počtem kopií
                         ZpetSInzeraty(noveInzeraty);
-                        okno?.Close();
+                        if (noveInzeraty.Count == PocetKopii)
+                        {
+                            okno?.Close();
+                        }
+                        else
+                        {
+                            PocetKopii -= noveInzeraty.Count;
+                            Task.Run(() =>
+                            {
+                                Chyba = true;
+                                ChybaPopis = "Nastala chyba při ukládání";
+                                System.Threading.Thread.Sleep(2000);
+                                Chyba = false;
+                            });
+                        }
                     }
                 }
             }
@@ -486,6 +502,7 @@ namespace Nabidka.ViewModels.PoptavkaVM
 
         private void PriraditKontakt(Window okno)
         {
+            if (KontaktProVybrani == null) return;
             if (NovyInzerat.zadavajici == null) NovyInzerat.zadavajici = new KontaktniOsoba();
             NovyInzerat.zadavajici.id = KontaktProVybrani.id;
             NovyInzerat.zadavajici.jmeno = KontaktProVybrani.jmeno;

@@ -100,16 +100,23 @@ namespace Nabidka.ViewModels.PoptavkaVM
             {
                 SeznamKontaktnichOsob = KontaktniOsoba.SelectKontakty();
                 Reagujici = SeznamKontaktnichOsob.Where(d => d.uzivatel == "uziv01").FirstOrDefault();
-                SeznamZamestnancu = Zamestnanec.SelectZamUseku(Reagujici.idUseku);
+                if (Reagujici != null)
+                    SeznamZamestnancu = Zamestnanec.SelectZamUseku(Reagujici.idUseku);
                 KontrolaReakce();
             });
         }
 
         public void ZmenaKontaktniOsoby()
         {
+            KontaktniOsoba kontakt = Reagujici;
+            if (kontakt == null)
+                return;
             Task.Run(() =>
             {
-                SeznamZamestnancu = Zamestnanec.SelectZamUseku(Reagujici.idUseku);
+                ObservableCollection<Zamestnanec> seznam = Zamestnanec.SelectZamUseku(kontakt.idUseku);
+                // pozdější volba kontaktní osoby načítá svůj seznam, tento je pak zastaralý
+                if (kontakt == Reagujici)
+                    SeznamZamestnancu = seznam;
                 KontrolaReakce();
             });
         }
@@ -136,6 +143,8 @@ namespace Nabidka.ViewModels.PoptavkaVM
                         ChybaReakce = false; //ok
                 }
             }
+            else
+                ChybaReakce = false;
         }
 
 
