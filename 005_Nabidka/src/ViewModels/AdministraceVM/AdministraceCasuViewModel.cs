@@ -212,6 +212,8 @@ namespace Nabidka.ViewModels.AdministraceVM
 
         void EditovatCas()
         {
+            if (VybranyCas == null)
+                return;
             editace = true;
             Nazev = "Editace času";
 
@@ -230,6 +232,8 @@ namespace Nabidka.ViewModels.AdministraceVM
                     // The id returned by the insert is stored before the item is added to the
                     // list.
                     NovyCas.id = Cas.VlozitCas(NovyCas);
+                    if (NovyCas.id == 0)
+                        return;
 
                     //Add cas do kolekce
                     Application.Current.Dispatcher.Invoke(() => { SeznamCasu.Add(NovyCas); });
@@ -243,7 +247,8 @@ namespace Nabidka.ViewModels.AdministraceVM
                     VybranyCas.cas = NovyCas.cas;
                 }
 
-                // The form closes and the title resets only after the database call finishes.
+                // The form closes and the title resets only after the database call finishes; a failed
+                // insert (id 0) leaves the form open.
                 ZobrazeniNovehoCasu = false;
                 Nazev = "Aktuální seznam časů od/do";
             });
@@ -252,6 +257,8 @@ namespace Nabidka.ViewModels.AdministraceVM
 
         void SmazatCas()
         {
+            if (VybranyCas == null)
+                return;
             // The window is dimmed before the modal dialog and undimmed after it closes, whichever
             // answer is given.
             Zatmavit(true);

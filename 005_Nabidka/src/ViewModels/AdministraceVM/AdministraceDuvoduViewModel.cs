@@ -161,6 +161,8 @@ namespace Nabidka.ViewModels.AdministraceVM
 
         private void EditovatDuvod()
         {
+            if (VybranyDuvod == null)
+                return;
             Pridani = false;
             Nazev = "Editace důvodu";
             NovyDuvod = new Duvod(VybranyDuvod);
@@ -174,6 +176,8 @@ namespace Nabidka.ViewModels.AdministraceVM
                 if (Pridani)
                 {
                     NovyDuvod.id = Duvod.VlozitDuvod(NovyDuvod);
+                    if (NovyDuvod.id == 0)
+                        return;
                     Application.Current.Dispatcher.Invoke(() =>
                     {
                         SeznamDuvodu.Add(NovyDuvod);
@@ -191,6 +195,8 @@ namespace Nabidka.ViewModels.AdministraceVM
 
         private void SmazatDuvod()
         {
+            if (VybranyDuvod == null)
+                return;
             Zatmavit(true);
             WarningWindow d = new WarningWindow();
             d.Owner = Application.Current.MainWindow;

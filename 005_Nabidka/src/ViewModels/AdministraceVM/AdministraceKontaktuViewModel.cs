@@ -183,6 +183,8 @@ namespace Nabidka.ViewModels.AdministraceVM
 
         private void EditovatKontakt()
         {
+            if (VybranyKontakt == null)
+                return;
             Editace = true;
             Nazev = "Editace kontaktní osoby";
             NovyKontakt = new KontaktniOsoba(VybranyKontakt);
@@ -217,6 +219,8 @@ namespace Nabidka.ViewModels.AdministraceVM
 
         private void SmazatKontakt()
         {
+            if (VybranyKontakt == null)
+                return;
             Zatmavit(true);
             WarningWindow d = new WarningWindow();
             d.Owner = Application.Current.MainWindow;

@@ -145,6 +145,8 @@ namespace Nabidka.ViewModels.AdministraceVM
 
         private void EditovatPozici()
         {
+            if (VybranaPozice == null)
+                return;
             editace = true;
             Nazev = "Editace pozice";
             NovaPozice = new Pozice(VybranaPozice);
@@ -158,6 +160,8 @@ namespace Nabidka.ViewModels.AdministraceVM
                 if (!editace)
                 {
                     NovaPozice.id = Pozice.VlozitPozici(NovaPozice);
+                    if (NovaPozice.id == 0)
+                        return;
                     Application.Current.Dispatcher.Invoke(() =>
                     {
                         SeznamPozic.Add(NovaPozice);
@@ -176,6 +180,8 @@ namespace Nabidka.ViewModels.AdministraceVM
 
         private void SmazatPozici()
         {
+            if (VybranaPozice == null)
+                return;
             Zatmavit(true);
             WarningWindow d = new WarningWindow();
             d.Owner = Application.Current.MainWindow;

@@ -146,6 +146,8 @@ namespace Nabidka.ViewModels.AdministraceVM
 
         private void EditovatSmenu()
         {
+            if (VybranaSmena == null)
+                return;
             editace = true;
             Nazev = "Editace směnového modelu";
             NovaSmena = new SmenovyModel(VybranaSmena);
@@ -159,6 +161,8 @@ namespace Nabidka.ViewModels.AdministraceVM
                 if (!editace)
                 {
                     NovaSmena.id = SmenovyModel.VlozitSmenu(NovaSmena);
+                    if (NovaSmena.id == 0)
+                        return;
                     Application.Current.Dispatcher.Invoke(() =>
                     {
                         SeznamSmen.Add(NovaSmena);
@@ -177,6 +181,8 @@ namespace Nabidka.ViewModels.AdministraceVM
 
         private void SmazatSmenu()
         {
+            if (VybranaSmena == null)
+                return;
             Zatmavit(true);
             WarningWindow d = new WarningWindow();
             d.Owner = Application.Current.MainWindow;
