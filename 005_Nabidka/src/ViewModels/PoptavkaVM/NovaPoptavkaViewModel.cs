@@ -394,7 +394,8 @@ namespace Nabidka.ViewModels.PoptavkaVM
                             noveInzeraty.Add(kopie);
                         }
 
-                        // Uložené kopie jdou na nástěnku; při chybě zůstane okno otevřené se zbývajícím počtem kopií
+                        // The saved copies go to the board. After a failed insert the window stays open with
+                        // the count of copies not yet saved.
                         ZpetSInzeraty(noveInzeraty);
                         if (noveInzeraty.Count == PocetKopii)
                         {

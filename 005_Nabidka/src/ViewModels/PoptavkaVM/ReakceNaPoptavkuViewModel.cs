@@ -114,7 +114,7 @@ namespace Nabidka.ViewModels.PoptavkaVM
             Task.Run(() =>
             {
                 ObservableCollection<Zamestnanec> seznam = Zamestnanec.SelectZamUseku(kontakt.idUseku);
-                // pozdější volba kontaktní osoby načítá svůj seznam, tento je pak zastaralý
+                // A later choice of contact loads its own list, which makes this one stale.
                 if (kontakt == Reagujici)
                     SeznamZamestnancu = seznam;
                 KontrolaReakce();
