@@ -390,11 +390,28 @@ namespace Nabidka.ViewModels.PoptavkaVM
                                 casOd = NovyInzerat.casOd, casDo = NovyInzerat.casDo, duvod = NovyInzerat.duvod, zadavajici = NovyInzerat.zadavajici, typ = NovyInzerat.typ,
                                 status = NovyInzerat.status, pohlavi = NovyInzerat.pohlavi, smenovyModel = NovyInzerat.smenovyModel, pozice = NovyInzerat.pozice, dobaReakce = NovyInzerat.dobaReakce };
                             kopie.id = Inzerat.VlozitPoptavku(kopie);
+                            if (kopie.id == 0) break;
                             noveInzeraty.Add(kopie);
                         }
 
+                        // The saved copies go to the board. After a failed insert the window stays open with
+                        // the count of copies not yet saved.
                         ZpetSInzeraty(noveInzeraty);
-                        okno?.Close();
+                        if (noveInzeraty.Count == PocetKopii)
+                        {
+                            okno?.Close();
+                        }
+                        else
+                        {
+                            PocetKopii -= noveInzeraty.Count;
+                            Task.Run(() =>
+                            {
+                                Chyba = true;
+                                ChybaPopis = "Nastala chyba při ukládání";
+                                System.Threading.Thread.Sleep(2000);
+                                Chyba = false;
+                            });
+                        }
                     }
                 }
             }
@@ -486,6 +503,7 @@ namespace Nabidka.ViewModels.PoptavkaVM
 
         private void PriraditKontakt(Window okno)
         {
+            if (KontaktProVybrani == null) return;
             if (NovyInzerat.zadavajici == null) NovyInzerat.zadavajici = new KontaktniOsoba();
             NovyInzerat.zadavajici.id = KontaktProVybrani.id;
             NovyInzerat.zadavajici.jmeno = KontaktProVybrani.jmeno;
