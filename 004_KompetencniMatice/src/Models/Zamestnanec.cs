@@ -562,7 +562,12 @@ namespace KompetencniMatice.Models
 
                     command.Dispose();
                     zamestnanec.id = vracene_id;
-                    VlozitZaskoleniZamestnance(zamestnanec);
+                    // Without its training row the employee is removed again and 0 is returned.
+                    if (!VlozitZaskoleniZamestnance(zamestnanec))
+                    {
+                        SmazatZamestnance(vracene_id);
+                        vracene_id = 0;
+                    }
 
                 }
                 catch (Exception ex)
@@ -577,8 +582,9 @@ namespace KompetencniMatice.Models
             }
         }
 
-        public static void VlozitZaskoleniZamestnance(Zamestnanec zamestnanec)
+        public static bool VlozitZaskoleniZamestnance(Zamestnanec zamestnanec)
         {
+            bool vlozeno = true;
             string sqlStr = "INSERT INTO Zaskoleni (id, idZam, uzavreno, terminZaskoleni) " +
                 "VALUES (@id, @idZam, @uzavreno, @terminZaskoleni) SELECT SCOPE_IDENTITY();";
 
@@ -599,6 +605,7 @@ namespace KompetencniMatice.Models
                 }
                 catch (Exception ex)
                 {
+                    vlozeno = false;
                     MessageBox.Show(ex.Message, "Problém s připojením");
                 }
                 finally
@@ -606,6 +613,7 @@ namespace KompetencniMatice.Models
                     conn.Close();
                 }
             }
+            return vlozeno;
         }
 
         public static bool EditaceZamestnanece(Zamestnanec zamestnanec)
