@@ -930,8 +930,10 @@ namespace KompetencniMatice.Models
         /// Records a response to an offer. inzerat.zamestnanec and inzerat.reagujici must both be
         /// set, because their ids build the statement and the parameters.
         /// </summary>
-        public static void ReagovatNaNabidku(Inzerat inzerat)
+        public static bool ReagovatNaNabidku(Inzerat inzerat)
         {
+            bool ulozeno = true;
+
             // Two UPDATE statements go in one batch on one command. The employee is marked as lent
             // to the responder's usek, and the notice gets the responder, status 2 and the same
             // usek.
@@ -958,8 +960,9 @@ namespace KompetencniMatice.Models
                 }
                 catch (Exception ex)
                 {
-                    // Errors are only shown to the user. The method returns nothing, so the caller
-                    // cannot tell whether the response was stored.
+                    // The error is shown to the user, and false tells the caller that the response
+                    // was not stored.
+                    ulozeno = false;
                     MessageBox.Show(ex.Message, "Problém s připojením");
                 }
                 finally
@@ -967,6 +970,7 @@ namespace KompetencniMatice.Models
                     connection.Close();
                 }
             }
+            return ulozeno;
         }
 
 
@@ -974,8 +978,10 @@ namespace KompetencniMatice.Models
         /// Records a response to a request. inzerat.zamestnanec (the responder's employee) and
         /// inzerat.reagujici must both be set, because their ids are the parameters.
         /// </summary>
-        public static void ReagovatNaPoptavku(Inzerat inzerat)
+        public static bool ReagovatNaPoptavku(Inzerat inzerat)
         {
+            bool ulozeno = true;
+
             // Two UPDATE statements go in one batch on one command. The responder's employee is
             // marked as lent to the poster's usek, and the notice gets that employee, the responder,
             // status 2 and the same usek.
@@ -1001,7 +1007,8 @@ namespace KompetencniMatice.Models
                 }
                 catch (Exception ex)
                 {
-                    // As in ReagovatNaNabidku, the error is only shown to the user.
+                    // As in ReagovatNaNabidku, the error is shown and false returned.
+                    ulozeno = false;
                     MessageBox.Show(ex.Message, "Problém s připojením");
                 }
                 finally
@@ -1009,6 +1016,7 @@ namespace KompetencniMatice.Models
                     connection.Close();
                 }
             }
+            return ulozeno;
         }
 
 

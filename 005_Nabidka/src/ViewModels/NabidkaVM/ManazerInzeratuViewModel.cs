@@ -210,7 +210,8 @@ namespace Nabidka.ViewModels.NabidkaVM
         }
 
         /// <summary>
-        /// Response to a running notice, confirmed in its dialog; the board then shows status 2.
+        /// Response to a running notice, confirmed in its dialog; once it is stored the board shows
+        /// status 2.
         /// </summary>
         void Reagovat()
         {
@@ -226,8 +227,8 @@ namespace Nabidka.ViewModels.NabidkaVM
                 if (okno.reagovat && reakce.Reagujici != null && !reakce.ChybaReakce)
                 {
                     inzerat.reagujici = reakce.Reagujici;
-                    Inzerat.ReagovatNaNabidku(inzerat);
-                    inzerat.status = 2;
+                    if (Inzerat.ReagovatNaNabidku(inzerat))
+                        inzerat.status = 2;
                 }
             }
             else
@@ -239,8 +240,8 @@ namespace Nabidka.ViewModels.NabidkaVM
                 {
                     inzerat.reagujici = reakce.Reagujici;
                     inzerat.zamestnanec = reakce.ZamestnanecNaPoptavku;
-                    Inzerat.ReagovatNaPoptavku(inzerat);
-                    inzerat.status = 2;
+                    if (Inzerat.ReagovatNaPoptavku(inzerat))
+                        inzerat.status = 2;
                 }
             }
         }
