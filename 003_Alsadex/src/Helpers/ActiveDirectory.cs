@@ -25,8 +25,7 @@ namespace Alsadex.Helpers
 
                 // The name is escaped so that '*', parentheses, backslash or NUL in it match
                 // literally instead of acting as filter syntax.
-                string filter = "sAMAccountName=" + EscapujFiltr(userName);
-                search.Filter = filter;
+                search.Filter = "sAMAccountName=" + EscapujFiltr(userName);
 
                 //Add to the Properties Loaded with the "AddRange" method. This is where you will define
                 //all the different properties you want to return
