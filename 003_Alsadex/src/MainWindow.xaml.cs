@@ -35,16 +35,16 @@ namespace Alsadex
         }
 
         /// <summary>
-        /// Nothing happens while no department is selected in lvCheckList. The selected one's id is
+        /// Nothing happens while no department is selected in lvUseky. The selected one's id is
         /// written to the module's own settings before NactiData runs, so it is already in place
         /// when the module loads. The competence
         /// matrix writes it to eTraining's too, whose checklist a new employee's first questions come from.
         /// </summary>
         private void btnKompetencniMatice_Click(object sender, RoutedEventArgs e)
         {
-            if (lvCheckList.SelectedItem == null) return;
-            KompetencniMatice.Properties.Settings.Default.idUseku = (lvCheckList.SelectedItem as Usek).id;
-            eTraining.Properties.Settings.Default.idUseku = (lvCheckList.SelectedItem as Usek).id;
+            if (lvUseky.SelectedItem == null) return;
+            KompetencniMatice.Properties.Settings.Default.idUseku = (lvUseky.SelectedItem as Usek).id;
+            eTraining.Properties.Settings.Default.idUseku = (lvUseky.SelectedItem as Usek).id;
 
             maticeDatacontext.NactiData();           
             this.KompetencniMaticeWindow.Visibility = System.Windows.Visibility.Visible;
@@ -55,8 +55,8 @@ namespace Alsadex
 
         private void btnTraining_Click(object sender, RoutedEventArgs e)
         {
-            if (lvCheckList.SelectedItem == null) return;
-            eTraining.Properties.Settings.Default.idUseku = (lvCheckList.SelectedItem as Usek).id;
+            if (lvUseky.SelectedItem == null) return;
+            eTraining.Properties.Settings.Default.idUseku = (lvUseky.SelectedItem as Usek).id;
 
             eTrainingDatacontext.NactiData();       
             this.TrainingWindow.Visibility = System.Windows.Visibility.Visible;
