@@ -16,13 +16,12 @@ namespace Nabidka.Views.ZamestnanecView
         public DetailZam()
         {
             InitializeComponent();
-            Application PP = Application.Current;
-            Window MW = PP.MainWindow;
+            Window mainWindow = Application.Current.MainWindow;
 
             // ActualWidth and ActualHeight are zero until the main window has been laid out, so
             // this window must be created after it is shown.
-            this.Width = MW.ActualWidth * 0.8;
-            this.Height = MW.ActualHeight * 0.85;
+            this.Width = mainWindow.ActualWidth * 0.8;
+            this.Height = mainWindow.ActualHeight * 0.85;
         }
     }
 }
