@@ -128,14 +128,14 @@ namespace Nabidka.ViewModels.ZamestnanecVM
                         item.seznamPracovist = new ObservableCollection<Pracoviste>(tmpPracoviste.ToList());
                     }
 
-                    var idUseku = from d in seznamOblastiVse
-                                  where d.idUseku == Zam.idUseku
-                                  select new {
-                                                 d.idUseku,
-                                                 d.nazevUseku
-                                             };
+                    var useky = from d in seznamOblastiVse
+                                where d.idUseku == Zam.idUseku
+                                select new {
+                                               d.idUseku,
+                                               d.nazevUseku
+                                           };
                     
-                    foreach (var item in idUseku.Distinct())
+                    foreach (var item in useky.Distinct())
                     {
                         AktualniUsek = new Usek()
                         {
