@@ -173,7 +173,7 @@ namespace Nabidka.ViewModels.AdministraceVM
         /// Static, so every instance raises the same event. It starts with an empty handler, so
         /// raising it with no subscribers does not throw.
         /// </summary>
-        public static event EventHandlerZatmavit Zatmavit = new EventHandlerZatmavit(delegate { });
+        public static event EventHandlerZatmavit Zatmavit = delegate { };
 
 
         public AdministraceCasuViewModel()
