@@ -264,7 +264,7 @@ namespace eTraining.Models
             _pohlavi = zam.pohlavi;
 
             _ulozil = zam.ulozil;
-            _casUlozeni = zam.casUlozeni; ;
+            _casUlozeni = zam.casUlozeni;
             _ocSkolitele = zam.ocSkolitele;
             _jmenoSkolitele = zam.jmenoSkolitele;
             _linka = zam.linka;
@@ -800,12 +800,11 @@ namespace eTraining.Models
         }
 
         /// <summary>
-        /// Writes the deadline and the note. It returns false only on an exception. The variable
-        /// name is kept from the close method.
+        /// Writes the deadline and the note. It returns false only on an exception.
         /// </summary>
         public static bool UpdateTerminZaskoleni(Zamestnanec zamestnanec)
         {
-            bool uzavreno = true;
+            bool ulozeno = true;
 
             var sqlStr = "UPDATE Zaskoleni SET terminZaskoleni=@terminZaskoleni, poznamka=@poznamka WHERE idZam = " + zamestnanec.id.ToString();
 
@@ -823,12 +822,12 @@ namespace eTraining.Models
                 }
                 catch (Exception ex)
                 {
-                    uzavreno = false;
+                    ulozeno = false;
                     MessageBox.Show(ex.Message, "Problém s připojením");
                 }
                 finally { connection.Close(); }
             }
-            return uzavreno;
+            return ulozeno;
         }
 
         //ukončí zaměstnance (nastaví ho jako neaktivního)
