@@ -534,9 +534,6 @@ namespace eTraining.Models
                                 else
                                     z.verzeZaskoleni = 3;
                             }
-                            z.aktivni = reader.GetBoolean(16);
-
-                        // Reads column 16 a second time, with the same value as just above.
                         z.aktivni = reader.GetBoolean(16);
                         z.pohlavi = reader.GetValue(17).ToString();
                         z.smenovyModel = reader.GetValue(18).ToString();
