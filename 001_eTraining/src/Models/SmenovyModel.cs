@@ -43,12 +43,12 @@ namespace eTraining.Models
 
                     while (sqlReader.Read())
                     {
-                        SmenovyModel pozice = new SmenovyModel();
+                        SmenovyModel smena = new SmenovyModel();
 
-                        pozice.id = sqlReader.GetInt32(0);
-                        pozice.nazev = sqlReader.GetValue(1).ToString();
+                        smena.id = sqlReader.GetInt32(0);
+                        smena.nazev = sqlReader.GetValue(1).ToString();
 
-                        seznam.Add(pozice);
+                        seznam.Add(smena);
                     }
 
                     cmd.Dispose();
