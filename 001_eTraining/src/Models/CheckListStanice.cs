@@ -36,16 +36,16 @@ namespace eTraining.Models
                     SqlDataReader rdr = cmd.ExecuteReader();
                     while (rdr.Read())
                     {
-                        CheckListStanice chLCheckListStanice = new CheckListStanice();
-                        chLCheckListStanice.id = rdr.GetInt32(0);
-                        chLCheckListStanice.idZam = rdr.GetInt32(1);
-                        chLCheckListStanice.stanice = rdr.GetValue(2).ToString();
-                        chLCheckListStanice.seznamen = rdr.GetBoolean(3);
-                        chLCheckListStanice.hodnoceni = rdr.GetInt32(4);
+                        CheckListStanice chLS = new CheckListStanice();
+                        chLS.id = rdr.GetInt32(0);
+                        chLS.idZam = rdr.GetInt32(1);
+                        chLS.stanice = rdr.GetValue(2).ToString();
+                        chLS.seznamen = rdr.GetBoolean(3);
+                        chLS.hodnoceni = rdr.GetInt32(4);
                         // A NULL note comes back as an empty string, not null.
-                        chLCheckListStanice.poznamka = rdr.GetValue(5).ToString();
-                        chLCheckListStanice.datumVlozeni = rdr.GetDateTime(6);
-                        checkListy.Add(chLCheckListStanice);
+                        chLS.poznamka = rdr.GetValue(5).ToString();
+                        chLS.datumVlozeni = rdr.GetDateTime(6);
+                        checkListy.Add(chLS);
                     }
                     cmd.Dispose();
                 }

@@ -38,14 +38,14 @@ namespace eTraining.Models
                     SqlDataReader rdr = cmd.ExecuteReader();
                     while (rdr.Read())
                     {
-                        CheckListZam chLCheckListZam = new CheckListZam();
-                        chLCheckListZam.id = rdr.GetInt32(0);
-                        chLCheckListZam.idZam = rdr.GetInt32(1);
-                        chLCheckListZam.otazka = rdr.GetValue(2).ToString();
-                        chLCheckListZam.zalozka = rdr.GetInt32(3);
+                        CheckListZam chLZam = new CheckListZam();
+                        chLZam.id = rdr.GetInt32(0);
+                        chLZam.idZam = rdr.GetInt32(1);
+                        chLZam.otazka = rdr.GetValue(2).ToString();
+                        chLZam.zalozka = rdr.GetInt32(3);
                         // datumZadani is never loaded and keeps DateTime.MinValue.
-                        chLCheckListZam.splneno = rdr.GetInt32(4);
-                        checkListy.Add(chLCheckListZam);
+                        chLZam.splneno = rdr.GetInt32(4);
+                        checkListy.Add(chLZam);
                     }
                     cmd.Dispose();
                 }
@@ -79,13 +79,13 @@ namespace eTraining.Models
                     SqlDataReader rdr = cmd.ExecuteReader();
                     while (rdr.Read())
                     {
-                        CheckListZam chLCheckListZam = new CheckListZam();
-                        chLCheckListZam.otazka = rdr.GetValue(0).ToString();
-                        chLCheckListZam.zalozka = rdr.GetInt32(1);
+                        CheckListZam chLZam = new CheckListZam();
+                        chLZam.otazka = rdr.GetValue(0).ToString();
+                        chLZam.zalozka = rdr.GetInt32(1);
                         // id stays 0 and splneno stays 0, so every copied question starts not done
                         // until it is inserted.
-                        chLCheckListZam.idZam = idZam;
-                        checkListy.Add(chLCheckListZam);
+                        chLZam.idZam = idZam;
+                        checkListy.Add(chLZam);
                     }
                     cmd.Dispose();
                 }
