@@ -1,7 +1,3 @@
-using System.Windows;
-using System.Windows.Threading;
-using System.Windows.Media.Animation;
-
 namespace eTraining.Helpers
 {
     /// <summary>

@@ -1,7 +1,5 @@
 using System.Windows;
-using System.Windows.Controls;
 
-using eTraining.Helpers;
 using eTraining.Controller;
 
 namespace eTraining.Helpers

@@ -1,7 +1,4 @@
 using System.Windows;
-using System.Windows.Controls;
-using eTraining.Helpers;
-using eTraining.Controller;
 
 namespace eTraining.Helpers
 {

@@ -1,4 +1,3 @@
-using eTraining.ViewModels;
 using Support;
 using System;
 using System.Collections.ObjectModel;

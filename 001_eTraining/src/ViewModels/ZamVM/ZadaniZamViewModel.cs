@@ -1,5 +1,4 @@
 using eTraining.Commands;
-using eTraining.Helpers;
 using eTraining.Models;
 using System;
 using System.Threading;

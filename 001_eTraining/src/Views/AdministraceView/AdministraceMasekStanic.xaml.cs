@@ -1,5 +1,3 @@
-using Microsoft.Win32;
-using System.Windows;
 using System.Windows.Controls;
 
 namespace eTraining.Views.AdministraceView

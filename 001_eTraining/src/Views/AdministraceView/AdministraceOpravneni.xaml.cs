@@ -1,6 +1,4 @@
-using System.Windows;
 using System.Windows.Controls;
-using System.Security.Cryptography;
 
 namespace eTraining.Views.AdministraceView
 {
