@@ -695,7 +695,7 @@ namespace eTraining.Models
         {
             bool editovano = true;
 
-            var sqlStr1 = "UPDATE Zamestnanec SET osCislo=@osCislo, jmeno=@jmeno, prijmeni=@prijmeni, stredisko=@stredisko, datumNastupu=@datumNastupu, ulozil=@ulozil, casUlozeni=@casUlozeni, kategorie=@kategorie, pohlavi=@pohlavi, smenovyModel=@smenovyModel, pozice=@pozice WHERE id = " + zamestnanec.id.ToString();
+            var sqlStr = "UPDATE Zamestnanec SET osCislo=@osCislo, jmeno=@jmeno, prijmeni=@prijmeni, stredisko=@stredisko, datumNastupu=@datumNastupu, ulozil=@ulozil, casUlozeni=@casUlozeni, kategorie=@kategorie, pohlavi=@pohlavi, smenovyModel=@smenovyModel, pozice=@pozice WHERE id = " + zamestnanec.id.ToString();
 
 
             using (SqlConnection connection = new SqlConnection(ConnectionString.connectionString))
@@ -703,21 +703,21 @@ namespace eTraining.Models
                 try
                 {
                     connection.Open();
-                    SqlCommand command1 = new SqlCommand(sqlStr1, connection);
-                    command1.Parameters.AddWithValue("@osCislo", zamestnanec.osCislo);
-                    command1.Parameters.AddWithValue("@jmeno", zamestnanec.jmeno);
-                    command1.Parameters.AddWithValue("@prijmeni", zamestnanec.prijmeni);
-                    command1.Parameters.AddWithValue("@stredisko", zamestnanec.stredisko);
-                    command1.Parameters.AddWithValue("@datumNastupu", zamestnanec.datumNastupu);
-                    command1.Parameters.AddWithValue("@ulozil", "usr0001");
-                    command1.Parameters.AddWithValue("@casUlozeni", DateTime.Now);
-                    if (zamestnanec.kategorie != null) command1.Parameters.AddWithValue("@kategorie", zamestnanec.kategorie);
-                    else command1.Parameters.AddWithValue("@kategorie", DBNull.Value);
-                    command1.Parameters.AddWithValue("@pohlavi", zamestnanec.pohlavi);
-                    command1.Parameters.AddWithValue("@smenovyModel", zamestnanec.smenovyModel);
-                    command1.Parameters.AddWithValue("@pozice", zamestnanec.pozice);
-                    command1.ExecuteNonQuery();
-                    command1.Dispose();
+                    SqlCommand command = new SqlCommand(sqlStr, connection);
+                    command.Parameters.AddWithValue("@osCislo", zamestnanec.osCislo);
+                    command.Parameters.AddWithValue("@jmeno", zamestnanec.jmeno);
+                    command.Parameters.AddWithValue("@prijmeni", zamestnanec.prijmeni);
+                    command.Parameters.AddWithValue("@stredisko", zamestnanec.stredisko);
+                    command.Parameters.AddWithValue("@datumNastupu", zamestnanec.datumNastupu);
+                    command.Parameters.AddWithValue("@ulozil", "usr0001");
+                    command.Parameters.AddWithValue("@casUlozeni", DateTime.Now);
+                    if (zamestnanec.kategorie != null) command.Parameters.AddWithValue("@kategorie", zamestnanec.kategorie);
+                    else command.Parameters.AddWithValue("@kategorie", DBNull.Value);
+                    command.Parameters.AddWithValue("@pohlavi", zamestnanec.pohlavi);
+                    command.Parameters.AddWithValue("@smenovyModel", zamestnanec.smenovyModel);
+                    command.Parameters.AddWithValue("@pozice", zamestnanec.pozice);
+                    command.ExecuteNonQuery();
+                    command.Dispose();
                     // The nested update catches its own errors and reports them as false.
                     editovano = EditaceZaskoleniZamestnanece(zamestnanec);
                 }
