@@ -9,7 +9,7 @@ namespace eTraining.Views.AdministraceView
     {
         public AdministraceMasekStanic()
         {
-            // Fields like lvCheckList and SeznamMasek are null until this loads the XAML.
+            // Fields like lvMasky and SeznamMasek are null until this loads the XAML.
             InitializeComponent();
         }
     }
