@@ -41,7 +41,7 @@ namespace KompetencniMatice.Helpers
             {
                 if (!userName.Contains(" "))
                 {
-                    filtr = filtr = "sn=" + EscapeLdapFilterValue(userName) + "*";
+                    filtr = "sn=" + EscapeLdapFilterValue(userName) + "*";
                 }
                 else
                 {
