@@ -166,17 +166,17 @@ namespace KompetencniMatice.ViewModels.ZamVM
                     {
                         SeznamTridCB = Trida.SelectTridyProCB();
 
-                        SeznamUseku = Usek.SelectUsekyZam(Zam.id, (int)Settings.Default.idUseku);
+                        SeznamUseku = Usek.SelectUsekyZam(Zam.id, Settings.Default.idUseku);
                         // Competences for all departments are loaded once here. Switching departments
                         // later only refilters these cached lists and does not query again.
-                        seznamPracovist = Kompetentce.SelectVsechnyKompetenceZam(Zam.id, (int)Settings.Default.idUseku, SeznamUseku);
+                        seznamPracovist = Kompetentce.SelectVsechnyKompetenceZam(Zam.id, Settings.Default.idUseku, SeznamUseku);
                         // Areas are requested only for ids that occur among the employee's workplaces,
                         // each id once.
                         seznamOblastiVse = OblastVyroby.SelectVsechnyOblastiVyrobyZam(seznamPracovist.Select(d => d.idOblasti).Distinct());
 
                         // The first view shows only areas of the configured department.
                         SeznamOblasti = new ObservableCollection<OblastVyroby>(
-                            seznamOblastiVse.Where(d=>d.idUseku == (int)Settings.Default.idUseku).ToList());
+                            seznamOblastiVse.Where(d=>d.idUseku == Settings.Default.idUseku).ToList());
 
                         foreach (var item in SeznamOblasti)
                         {
@@ -186,7 +186,7 @@ namespace KompetencniMatice.ViewModels.ZamVM
                         // Distinct on the anonymous type compares idUseku and nazevUseku by value. If
                         // the areas of the department carry several names, the last one wins. If no
                         // area matches, AktualniUsek keeps its previous value.
-                        foreach (var item in seznamOblastiVse.Where(d => d.idUseku == (int)Settings.Default.idUseku).Select(d => new { d.idUseku, d.nazevUseku }).Distinct())
+                        foreach (var item in seznamOblastiVse.Where(d => d.idUseku == Settings.Default.idUseku).Select(d => new { d.idUseku, d.nazevUseku }).Distinct())
                         {
                             AktualniUsek = new Usek { id = item.idUseku, nazev = item.nazevUseku };
                         }
@@ -215,7 +215,7 @@ namespace KompetencniMatice.ViewModels.ZamVM
                 try
                 {
                     SeznamOblasti = new ObservableCollection<OblastVyroby>(
-                           seznamOblastiVse.Where(d => d.idUseku == (int)Settings.Default.idUseku).ToList());
+                           seznamOblastiVse.Where(d => d.idUseku == Settings.Default.idUseku).ToList());
 
                     foreach (var item in SeznamOblasti)
                     {
