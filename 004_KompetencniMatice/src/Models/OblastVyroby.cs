@@ -127,15 +127,15 @@ namespace KompetencniMatice.Models
                     SqlDataReader myReader = myCommand.ExecuteReader();
                     while (myReader.Read())
                     {
-                        OblastVyroby newPracoviste = new OblastVyroby();
-                        newPracoviste.id = myReader.GetInt32(0);
-                        newPracoviste.nazev = myReader.GetValue(1).ToString();
-                        newPracoviste.idTypu = myReader.GetInt32(2);
-                        newPracoviste.barva = myReader.GetValue(3).ToString();
+                        OblastVyroby oblast = new OblastVyroby();
+                        oblast.id = myReader.GetInt32(0);
+                        oblast.nazev = myReader.GetValue(1).ToString();
+                        oblast.idTypu = myReader.GetInt32(2);
+                        oblast.barva = myReader.GetValue(3).ToString();
                         // Loaded areas start hidden; only areas built in code keep the true
                         // default.
-                        newPracoviste.zobrazit = false;
-                        kolekce.Add(newPracoviste);
+                        oblast.zobrazit = false;
+                        kolekce.Add(oblast);
                     }
                     myCommand.Dispose();
                 }
@@ -180,14 +180,14 @@ namespace KompetencniMatice.Models
                     SqlDataReader myReader = myCommand.ExecuteReader();
                     while (myReader.Read())
                     {
-                        OblastVyroby newPracoviste = new OblastVyroby();
-                        newPracoviste.id = myReader.GetInt32(0);
-                        newPracoviste.nazev = myReader.GetValue(1).ToString();
-                        newPracoviste.idTypu = myReader.GetInt32(2);
-                        newPracoviste.barva = myReader.GetValue(3).ToString();
-                        newPracoviste.idUseku = myReader.GetInt32(4);
-                        newPracoviste.nazevUseku = myReader.GetValue(5).ToString();
-                        kolekce.Add(newPracoviste);
+                        OblastVyroby oblast = new OblastVyroby();
+                        oblast.id = myReader.GetInt32(0);
+                        oblast.nazev = myReader.GetValue(1).ToString();
+                        oblast.idTypu = myReader.GetInt32(2);
+                        oblast.barva = myReader.GetValue(3).ToString();
+                        oblast.idUseku = myReader.GetInt32(4);
+                        oblast.nazevUseku = myReader.GetValue(5).ToString();
+                        kolekce.Add(oblast);
                     }
                     myCommand.Dispose();
                 }
