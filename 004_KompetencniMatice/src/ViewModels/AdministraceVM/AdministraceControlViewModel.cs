@@ -87,7 +87,7 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
             });
 
             OdebratRadekPracovisteCommand = new RelayCommand<Pracoviste>(param => OdebratRadekPracoviste(param));
-            PridatRadekPracovisteCommand = new RelayCommand(param => PridatRadekStanice());
+            PridatRadekPracovisteCommand = new RelayCommand(param => PridatRadekPracoviste());
             
             PridatOblastCommand = new RelayCommand(param => PridatOblastVyroby());
             UlozitOblastCommand = new RelayCommand(param => UlozitOblastVyroby());
@@ -432,7 +432,7 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
             NovaOblast.seznamPracovist.Remove(radek);
         }
 
-        private void PridatRadekStanice()
+        private void PridatRadekPracoviste()
         {
             NovaOblast.seznamPracovist.Add(new Pracoviste());
         }
