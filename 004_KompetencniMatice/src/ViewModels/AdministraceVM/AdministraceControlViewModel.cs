@@ -528,10 +528,10 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
                     if(NovaOblast.seznamPracovist[i].id == 0 && string.IsNullOrEmpty(NovaOblast.seznamPracovist[i].nazev))
                     {
                         int index = i;
-                        Application.Current.Dispatcher.Invoke((Action)(() => 
+                        Application.Current.Dispatcher.Invoke(() => 
                         {
                             NovaOblast.seznamPracovist.Remove(NovaOblast.seznamPracovist[index]);
-                        }));
+                        });
                     }
                 }
 
