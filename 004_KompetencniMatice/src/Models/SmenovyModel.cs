@@ -56,10 +56,10 @@ namespace KompetencniMatice.Models
                     SqlDataReader cteni = sqlCmd.ExecuteReader();
                     while (cteni.Read())
                     {
-                        SmenovyModel SMenaModel = new SmenovyModel();
-                        SMenaModel.id = cteni.GetInt32(0);
-                        SMenaModel.nazev = cteni.GetValue(1).ToString();
-                        seznam.Add(SMenaModel);
+                        SmenovyModel smenovyModel = new SmenovyModel();
+                        smenovyModel.id = cteni.GetInt32(0);
+                        smenovyModel.nazev = cteni.GetValue(1).ToString();
+                        seznam.Add(smenovyModel);
                     }
                     sqlCmd.Dispose();
                 }
