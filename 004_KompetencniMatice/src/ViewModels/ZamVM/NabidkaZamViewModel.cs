@@ -331,10 +331,10 @@ namespace KompetencniMatice.ViewModels.ZamVM
             okno.Hide();
             SeznamKontaktuProVybrani = null;
 
-            KompetencniMatice.DialogWindows.VybratKontakt VYBRATKONTAKT = new KompetencniMatice.DialogWindows.VybratKontakt();
-            VYBRATKONTAKT.DataContext = this;
-            VYBRATKONTAKT.Owner = Application.Current.MainWindow;
-            VYBRATKONTAKT.ShowDialog();
+            KompetencniMatice.DialogWindows.VybratKontakt oknoKontaktu = new KompetencniMatice.DialogWindows.VybratKontakt();
+            oknoKontaktu.DataContext = this;
+            oknoKontaktu.Owner = Application.Current.MainWindow;
+            oknoKontaktu.ShowDialog();
 
             okno.ShowDialog();
         }
