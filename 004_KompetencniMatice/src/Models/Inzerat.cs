@@ -392,12 +392,12 @@ namespace KompetencniMatice.Models
 
                         //Kontrola datumu pro vypise neuskecnenych inzeratÚ, pokud je nactene datumOd starsi jak dnesni datum,
                         //inzerat se odendric a nastavi se status = 3(nebyl ukoncen, vyprsel casovy limit)
-                        DateTime c = item.datumOd;
-                        DateTime d = DateTime.Now;
-                        d = d.AddDays(item.dobaReakce);
+                        DateTime datumOd = item.datumOd;
+                        DateTime mezniDatum = DateTime.Now;
+                        mezniDatum = mezniDatum.AddDays(item.dobaReakce);
                         // The status 3 set here lives only on the in-memory item. The row in the
                         // database keeps status 1 unless a later update writes the item back.
-                        if (c < d.Date && item.status == 1)
+                        if (datumOd < mezniDatum.Date && item.status == 1)
                         {
                             item.status = 3;
                         }
@@ -625,10 +625,10 @@ namespace KompetencniMatice.Models
 
                         //Kontrola datumu pro vypise neuskecnenych inzeratÚ, pokud je nactene datumOd starsi jak dnesni datum,
                         //inzerat se odendric a nastavi se status = 3(nebyl ukoncen, vyprsel casovy limit)
-                        DateTime c = item.datumOd;
-                        DateTime d = DateTime.Now;
-                        d = d.AddDays(item.dobaReakce);
-                        if (c < d.Date && item.status == 1)
+                        DateTime datumOd = item.datumOd;
+                        DateTime mezniDatum = DateTime.Now;
+                        mezniDatum = mezniDatum.AddDays(item.dobaReakce);
+                        if (datumOd < mezniDatum.Date && item.status == 1)
                         {
                             item.status = 3;
                         }
