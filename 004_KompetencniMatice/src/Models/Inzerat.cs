@@ -430,7 +430,6 @@ namespace KompetencniMatice.Models
             // Stays 0 when the query fails, so 0 is returned both for no open notices and for a
             // connection error.
             int count = 0;
-            ObservableCollection<Zamestnanec> list = new ObservableCollection<Zamestnanec>();
 
 
             // Counts the same rows SelectInzeraty shows (ukonceno = 0), including ones that the
@@ -470,7 +469,6 @@ namespace KompetencniMatice.Models
         public static int PocetOtevrenychMychInzeratu(string ntUser)
         {
             int count = 0;
-            ObservableCollection<Zamestnanec> list = new ObservableCollection<Zamestnanec>();
 
 
             // The count goes through the poster's login name stored on the contact person, so only

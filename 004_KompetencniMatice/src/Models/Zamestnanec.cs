@@ -408,7 +408,6 @@ namespace KompetencniMatice.Models
         public static Boolean CheckZalozeni(string osCislo, DateTime nastup)
         {
             Boolean isZalozen = false;
-            ObservableCollection<Zamestnanec> zamestnanci = new ObservableCollection<Zamestnanec>();
             string sqlStr = "SELECT COUNT(id) FROM Zamestnanec WHERE osCislo = @osCislo" +
                 " AND datumNastupu = '" + nastup.ToString("MM-dd-yyyy") + "'";
             using (SqlConnection conn = new SqlConnection(ConnectionString.connectionString))
@@ -445,7 +444,6 @@ namespace KompetencniMatice.Models
         {
             // Pokud je vráceno celkové číslo až na místě 0
             int pocet = 0;
-            ObservableCollection<Zamestnanec> zamestnanci = new ObservableCollection<Zamestnanec>();
             string sqlStr = "SELECT COUNT(id) FROM Zamestnanec WHERE idZapujcenehoUseku = " + idUseku.ToString();
             using (SqlConnection conn = new SqlConnection(ConnectionString.connectionString))
             {
