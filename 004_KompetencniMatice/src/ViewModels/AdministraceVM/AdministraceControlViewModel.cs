@@ -94,7 +94,6 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
             SmazatOblastCommand = new RelayCommand(param => SmazatOblastVyroby());
             ZavritOblastCommand = new RelayCommand(param => ZavritOblastVyroby());
             EditovatOblastCommand = new RelayCommand(param => EditovatOblastVyroby());
-            UlozitOblastCommand = new RelayCommand(param => UlozitOblastVyroby());
             ZavriAdministraciCommand = new RelayCommand(param => ZavriAdministraci());
             VlozitNovehoUzivateleCommand = new RelayCommand(param => VlozitNovehoUzivatele());
             UlozitUzivateleCommand = new RelayCommand(param => UlozitUzivatele());
