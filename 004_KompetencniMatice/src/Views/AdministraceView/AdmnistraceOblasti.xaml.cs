@@ -10,7 +10,7 @@ namespace KompetencniMatice.Views.AdministraceView
     {
         public AdmnistraceOblasti()
         {
-            // Named elements such as lvCheckList stay null until this loads the XAML.
+            // Named elements such as lvOblasti stay null until this loads the XAML.
             InitializeComponent();
         }
     }
