@@ -392,12 +392,12 @@ namespace KompetencniMatice.Models
 
                         //Kontrola datumu pro vypise neuskecnenych inzeratÚ, pokud je nactene datumOd starsi jak dnesni datum,
                         //inzerat se odendric a nastavi se status = 3(nebyl ukoncen, vyprsel casovy limit)
-                        DateTime c = item.datumOd;
-                        DateTime d = DateTime.Now;
-                        d = d.AddDays(item.dobaReakce);
+                        DateTime datumOd = item.datumOd;
+                        DateTime mezniDatum = DateTime.Now;
+                        mezniDatum = mezniDatum.AddDays(item.dobaReakce);
                         // The status 3 set here lives only on the in-memory item. The row in the
                         // database keeps status 1 unless a later update writes the item back.
-                        if (c < d.Date && item.status == 1)
+                        if (datumOd < mezniDatum.Date && item.status == 1)
                         {
                             item.status = 3;
                         }
@@ -430,7 +430,6 @@ namespace KompetencniMatice.Models
             // Stays 0 when the query fails, so 0 is returned both for no open notices and for a
             // connection error.
             int count = 0;
-            ObservableCollection<Zamestnanec> list = new ObservableCollection<Zamestnanec>();
 
 
             // Counts the same rows SelectInzeraty shows (ukonceno = 0), including ones that the
@@ -470,7 +469,6 @@ namespace KompetencniMatice.Models
         public static int PocetOtevrenychMychInzeratu(string ntUser)
         {
             int count = 0;
-            ObservableCollection<Zamestnanec> list = new ObservableCollection<Zamestnanec>();
 
 
             // The count goes through the poster's login name stored on the contact person, so only
@@ -625,10 +623,10 @@ namespace KompetencniMatice.Models
 
                         //Kontrola datumu pro vypise neuskecnenych inzeratÚ, pokud je nactene datumOd starsi jak dnesni datum,
                         //inzerat se odendric a nastavi se status = 3(nebyl ukoncen, vyprsel casovy limit)
-                        DateTime c = item.datumOd;
-                        DateTime d = DateTime.Now;
-                        d = d.AddDays(item.dobaReakce);
-                        if (c < d.Date && item.status == 1)
+                        DateTime datumOd = item.datumOd;
+                        DateTime mezniDatum = DateTime.Now;
+                        mezniDatum = mezniDatum.AddDays(item.dobaReakce);
+                        if (datumOd < mezniDatum.Date && item.status == 1)
                         {
                             item.status = 3;
                         }

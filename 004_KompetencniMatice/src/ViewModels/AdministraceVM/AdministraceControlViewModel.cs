@@ -87,14 +87,13 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
             });
 
             OdebratRadekPracovisteCommand = new RelayCommand<Pracoviste>(param => OdebratRadekPracoviste(param));
-            PridatRadekPracovisteCommand = new RelayCommand(param => PridatRadekStanice());
+            PridatRadekPracovisteCommand = new RelayCommand(param => PridatRadekPracoviste());
             
             PridatOblastCommand = new RelayCommand(param => PridatOblastVyroby());
             UlozitOblastCommand = new RelayCommand(param => UlozitOblastVyroby());
             SmazatOblastCommand = new RelayCommand(param => SmazatOblastVyroby());
             ZavritOblastCommand = new RelayCommand(param => ZavritOblastVyroby());
             EditovatOblastCommand = new RelayCommand(param => EditovatOblastVyroby());
-            UlozitOblastCommand = new RelayCommand(param => UlozitOblastVyroby());
             ZavriAdministraciCommand = new RelayCommand(param => ZavriAdministraci());
             VlozitNovehoUzivateleCommand = new RelayCommand(param => VlozitNovehoUzivatele());
             UlozitUzivateleCommand = new RelayCommand(param => UlozitUzivatele());
@@ -432,7 +431,7 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
             NovaOblast.seznamPracovist.Remove(radek);
         }
 
-        private void PridatRadekStanice()
+        private void PridatRadekPracoviste()
         {
             NovaOblast.seznamPracovist.Add(new Pracoviste());
         }
@@ -528,10 +527,10 @@ namespace KompetencniMatice.ViewModels.AdministraceVM
                     if(NovaOblast.seznamPracovist[i].id == 0 && string.IsNullOrEmpty(NovaOblast.seznamPracovist[i].nazev))
                     {
                         int index = i;
-                        Application.Current.Dispatcher.Invoke((Action)(() => 
+                        Application.Current.Dispatcher.Invoke(() => 
                         {
                             NovaOblast.seznamPracovist.Remove(NovaOblast.seznamPracovist[index]);
-                        }));
+                        });
                     }
                 }
 
