@@ -328,16 +328,16 @@ namespace Nabidka.ViewModels.NabidkaVM
             {
                 IsBusy = true;
                 DuvodyNabidky = Duvod.SelectDuvodyNabidky();
-                Application.Current.Dispatcher.Invoke(new Action(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     DuvodyNabidky.Add(new Duvod { duvod = "Jiné..." });
-                }));
+                });
 
                 CasyOd = Cas.SelectCasy();
-                Application.Current.Dispatcher.Invoke(new Action(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     CasyOd.Add(new Cas { cas = "Jiné..." });
-                }));
+                });
                 CasyDo = new ObservableCollection<Cas>(CasyOd);
                 if (Update)
                 {
